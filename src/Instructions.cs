@@ -22,7 +22,7 @@ public class Instructions : MonoBehaviour
     {
         selected = string.Empty;
     }
-    public override void Awake()
+    public virtual void Awake()
     {
         Startup.Init();
         // Input stays off until the slide-in finishes, so no button can be pressed while the
@@ -50,17 +50,17 @@ public class Instructions : MonoBehaviour
         PlayerPrefs.SetInt("Instructions", 1);
     }
 
-    public override void Start()
+    public virtual void Start()
     {
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         AnimateEnter();
         AnimateExit();
     }
 
-    public override void AnimateEnter()
+    public virtual void AnimateEnter()
     {
         if (!entered)
         {
@@ -97,7 +97,7 @@ public class Instructions : MonoBehaviour
         }
     }
 
-    public override void AnimateExit()
+    public virtual void AnimateExit()
     {
         if (!exited)
         {
@@ -130,7 +130,7 @@ public class Instructions : MonoBehaviour
         }
     }
 
-    public override void OnClick(string target)
+    public virtual void OnClick(string target)
     {
         if (entered)
         {
@@ -152,7 +152,7 @@ public class Instructions : MonoBehaviour
         }
     }
 
-    public override void OnExit()
+    public virtual void OnExit()
     {
         string text = selected;
         string text2 = text;
@@ -171,7 +171,7 @@ public class Instructions : MonoBehaviour
         }
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

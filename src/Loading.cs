@@ -19,7 +19,7 @@ public class Loading : MonoBehaviour
     {
         buffer = 0.25f;
     }
-    public override void Awake()
+    public virtual void Awake()
     {
         Startup.Init();
         // Game time is stopped here, so the wait must use real time instead of deltaTime.
@@ -28,7 +28,7 @@ public class Loading : MonoBehaviour
         started = true;
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         if (!started)
         {
@@ -46,7 +46,7 @@ public class Loading : MonoBehaviour
         }
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

@@ -33,7 +33,7 @@ public class LoadingWebAdvertisement : MonoBehaviour
         // Countdown in seconds before gameplay is loaded; it is reset once an advert is shown.
         timer = 3f;
     }
-    public override void Awake()
+    public virtual void Awake()
     {
         Startup.Init();
         content = (GameObject)((Component)transform.Find("Content")).gameObject;
@@ -56,11 +56,11 @@ public class LoadingWebAdvertisement : MonoBehaviour
 
     }
 
-    public override void Start()
+    public virtual void Start()
     {
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         AnimateEnter();
         if (entered && selected.Length == 0)
@@ -90,7 +90,7 @@ public class LoadingWebAdvertisement : MonoBehaviour
         }
     }
 
-    public override void AnimateEnter()
+    public virtual void AnimateEnter()
     {
         LoadingWebAdvertisement self_ = this;
         if (!entered)
@@ -121,7 +121,7 @@ public class LoadingWebAdvertisement : MonoBehaviour
         }
     }
 
-    public override void AnimateExit()
+    public virtual void AnimateExit()
     {
         if (!exited)
         {
@@ -156,7 +156,7 @@ public class LoadingWebAdvertisement : MonoBehaviour
     /// Unlike the other screens, this accepts a click at any time and overwrites any earlier
     /// choice.
     /// </summary>
-    public override void OnClick(string target)
+    public virtual void OnClick(string target)
     {
         checked
         {
@@ -170,7 +170,7 @@ public class LoadingWebAdvertisement : MonoBehaviour
         }
     }
 
-    public override void OnExit()
+    public virtual void OnExit()
     {
         Scenes.Instance().LoadScene(selected);
     }
@@ -201,7 +201,7 @@ public class LoadingWebAdvertisement : MonoBehaviour
         }
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

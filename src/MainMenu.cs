@@ -21,7 +21,7 @@ public class MainMenu : MonoBehaviour
     {
         selected = string.Empty;
     }
-    public override void Awake()
+    public virtual void Awake()
     {
         Startup.Init();
         SingleTouch.Instance().EnableInput(false);
@@ -34,7 +34,7 @@ public class MainMenu : MonoBehaviour
         content.transform.localPosition = (vector2 = vector);
     }
 
-    public override void Start()
+    public virtual void Start()
     {
         // With several levels, any earlier level choice is cleared so the player has to pick
         // again.
@@ -44,13 +44,13 @@ public class MainMenu : MonoBehaviour
         }
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         AnimateEnter();
         AnimateExit();
     }
 
-    public override void AnimateEnter()
+    public virtual void AnimateEnter()
     {
         if (!entered)
         {
@@ -81,7 +81,7 @@ public class MainMenu : MonoBehaviour
         }
     }
 
-    public override void AnimateExit()
+    public virtual void AnimateExit()
     {
         if (!exited)
         {
@@ -112,7 +112,7 @@ public class MainMenu : MonoBehaviour
         }
     }
 
-    public override void OnClick(string target)
+    public virtual void OnClick(string target)
     {
         if (entered)
         {
@@ -157,7 +157,7 @@ public class MainMenu : MonoBehaviour
         }
     }
 
-    public override void OnExit()
+    public virtual void OnExit()
     {
         string text = selected;
         string text2 = text;
@@ -199,7 +199,7 @@ public class MainMenu : MonoBehaviour
         Scenes.Instance().LoadScene("Trophies");
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

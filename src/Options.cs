@@ -29,7 +29,7 @@ public class Options : MonoBehaviour
     {
         selected = string.Empty;
     }
-    public override void Awake()
+    public virtual void Awake()
     {
         Startup.Init();
         SingleTouch.Instance().EnableInput(false);
@@ -42,7 +42,7 @@ public class Options : MonoBehaviour
         content.transform.localPosition = (vector2 = vector);
     }
 
-    public override void Start()
+    public virtual void Start()
     {
         Options self_ = this;
         // Missing keys read back as an empty string and 0, so a first run shows no scheme selected
@@ -55,13 +55,13 @@ public class Options : MonoBehaviour
         self_.RenderOptions();
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         AnimateEnter();
         AnimateExit();
     }
 
-    public override void AnimateEnter()
+    public virtual void AnimateEnter()
     {
         if (!entered)
         {
@@ -92,7 +92,7 @@ public class Options : MonoBehaviour
         }
     }
 
-    public override void AnimateExit()
+    public virtual void AnimateExit()
     {
         if (!exited)
         {
@@ -126,7 +126,7 @@ public class Options : MonoBehaviour
     /// <summary>
     /// Only the first click counts, and only after the slide-in has finished.
     /// </summary>
-    public override void OnClick(string target)
+    public virtual void OnClick(string target)
     {
         if (entered)
         {
@@ -146,7 +146,7 @@ public class Options : MonoBehaviour
         }
     }
 
-    public override void OnExit()
+    public virtual void OnExit()
     {
         string text = selected;
         string text2 = text;
@@ -164,7 +164,7 @@ public class Options : MonoBehaviour
         }
     }
 
-    public override void OnClickControlScheme(string value)
+    public virtual void OnClickControlScheme(string value)
     {
         Options self_ = this;
         // Schemes are stored in lower case, matching the lowered button names compared in
@@ -176,7 +176,7 @@ public class Options : MonoBehaviour
     /// <summary>
     /// Writes the preference straight away; no separate save step is needed.
     /// </summary>
-    public override void SetControlScheme(string value)
+    public virtual void SetControlScheme(string value)
     {
         controlScheme = value;
         PlayerPrefs.SetString("ControlScheme", controlScheme);
@@ -185,7 +185,7 @@ public class Options : MonoBehaviour
     /// <summary>
     /// Called by the sliders with a value in 0..1; any type other than "Sfx" or "Music" is ignored.
     /// </summary>
-    public override void SetVolume(string type, float value)
+    public virtual void SetVolume(string type, float value)
     {
         string text = type;
         string text2 = text;
@@ -253,7 +253,7 @@ public class Options : MonoBehaviour
         }
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

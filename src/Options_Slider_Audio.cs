@@ -24,7 +24,7 @@ public class Options_Slider_Audio : MonoBehaviour
 
     private float distance;
 
-    public override void Awake()
+    public virtual void Awake()
     {
         scene = (Options)(object)GameObject.FindWithTag("Scene").GetComponent(typeof(Options));
         cam = Camera.main;
@@ -36,7 +36,7 @@ public class Options_Slider_Audio : MonoBehaviour
         distance = Mathf.Abs(max - min);
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         Options_Slider_Audio self_ = this;
         // Dragging is frozen while game time is paused.
@@ -46,7 +46,7 @@ public class Options_Slider_Audio : MonoBehaviour
         }
     }
 
-    public override void OnMouseDown()
+    public virtual void OnMouseDown()
     {
         Options_Slider_Audio self_ = this;
         if (SingleTouch.Instance().GetInputEnabled())
@@ -86,7 +86,7 @@ public class Options_Slider_Audio : MonoBehaviour
         self_.Drag(false);
         self_.Bound();
         // Position maps linearly to volume: at min it is 0, at the start position 0.5, at max 1.
-        float value = (((Component) gameObject.transform).localPosition.x - min) / distance;
+        float value = (gameObject.transform.localPosition.x - min) / distance;
         self_.Render(value);
     }
 
@@ -163,10 +163,9 @@ public class Options_Slider_Audio : MonoBehaviour
     }
 
     /// <summary>
-    /// Clamps to 0..1, places the handle, and applies the volume by the parent's name; values
-    /// outside are saved only through callers, not here.
+    /// Clamps to 0..1, places the handle, and applies and saves the volume by the parent's name.
     /// </summary>
-    public override void Render(float value)
+    public virtual void Render(float value)
     {
         if (!(value <= 1f))
         {
@@ -184,9 +183,10 @@ public class Options_Slider_Audio : MonoBehaviour
         ((Component) transform).transform.localPosition = (localPosition2 = localPosition);
         GameObject parent = ((Component) transform.parent).gameObject;
         Sound.Instance().SetVolume(parent.name, value);
+        scene.SetVolume(parent.name, value);
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public class ScoreData
+{
+	public string player = string.Empty;
+	public float score;
+}
