@@ -1,0 +1,47 @@
+// Starts the game: does the engine's part. Loads Splash, runs frames, and takes typed commands for
+// taps, keys and drags from standard input (see the README); prints scene loads, opened popups and
+// addresses, and log lines as they happen. Ends at the end of input or when the game quits.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+static class Program
+{
+	static void Main(string[] args)
+	{
+		Engine.Printed += Console.WriteLine;
+		Engine.Reset(args.Length > 1 && args[0] == "--prefs" ? args[1] : "prefs.txt");
+		Engine.Launch("Splash");
+		string line;
+		while(!Engine.HasQuit && (line = Console.ReadLine()) != null)
+		{
+			string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if(w.Length == 0 || w[0].StartsWith("#")) continue;
+			switch(w[0])
+			{
+				case "wait": Engine.Run(Number(w[1])); break;
+				case "tap": Engine.Send(Engine.Target(), w[1], w.Length > 2 ? w[2] : null); Engine.Frame(0.02f); break;
+				case "send": Engine.Send(GameObject.Find(w[1]), w[2], w.Length > 3 ? w[3] : null); Engine.Frame(0.02f); break;
+				case "back": Engine.Key(KeyCode.Escape); Engine.Frame(0.02f); break;
+				case "press": Engine.Press(Number(w[1]), Number(w[2]), Pressed(w)); Engine.Frame(0.02f); break;
+				case "drag": Engine.Drag(Number(w[1]), Number(w[2]), 10); break;
+				case "release": Engine.Release(); Engine.Frame(0.02f); break;
+				case "tilt": Input.acceleration = new Vector3(Number(w[1]), 0, 0); break;
+				case "net": Application.internetReachability = w[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
+				case "texts": foreach(string t in Engine.Texts()) Console.WriteLine("text: " + t); break;
+				case "prefs": foreach(string p in Engine.Prefs()) Console.WriteLine("pref: " + p.Replace('\t', ' ')); break;
+				default: Console.WriteLine("unknown command: " + w[0]); break;
+			}
+		}
+	}
+
+	static float Number(string value) { return float.Parse(value, CultureInfo.InvariantCulture); }
+
+	// The object pressed, by name or path; a script named after it is put on it where missing.
+	static GameObject Pressed(string[] w)
+	{
+		GameObject target = GameObject.Find(w[3]);
+		if(w.Length > 4) target.GetComponent(Type.GetType(w[4] + ", Game"));
+		return target;
+	}
+}
