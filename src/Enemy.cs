@@ -14,7 +14,7 @@ public class Enemy : MonoBehaviour
 
 		// Met when the player runs into it in its lane without jumping over it.
 		Vector3 offset = player.transform.position - transform.position;
-		if(Mathf.Abs(offset.x) >= 0.5f || Mathf.Abs(offset.z) > 0.5f || player.transform.position.y >= 1) return;
+		if(Mathf.Abs(offset.x) >= 0.5f || Mathf.Abs(offset.z) > 0.5f || player.transform.position.y >= 0.5f) return;
 		met = true;
 
 		if(player.GetInvincible() != 0) {
