@@ -20,8 +20,8 @@ static class Program
 			switch(w[0])
 			{
 				case "wait": Engine.Run(Number(w[1])); break;
-				case "tap": Engine.Send(Engine.Target(), w[1], w.Length > 2 ? w[2] : null); Engine.Frame(0.02f); break;
-				case "send": Engine.Send(GameObject.Find(w[1]), w[2], w.Length > 3 ? w[3] : null); Engine.Frame(0.02f); break;
+				case "tap": Engine.Send(Engine.Target(), w[1], Rest(w, 2)); Engine.Frame(0.02f); break;
+				case "send": Engine.Send(GameObject.Find(w[1]), w[2], Rest(w, 3)); Engine.Frame(0.02f); break;
 				case "back": Engine.Key(KeyCode.Escape); Engine.Frame(0.02f); break;
 				case "press": Engine.Press(Number(w[1]), Number(w[2]), Pressed(w)); Engine.Frame(0.02f); break;
 				case "drag": Engine.Drag(Number(w[1]), Number(w[2]), 10); break;
@@ -34,6 +34,9 @@ static class Program
 			}
 		}
 	}
+
+	// The words from the given one on, as one argument.
+	static string Rest(string[] w, int from) { return w.Length > from ? string.Join(" ", w, from, w.Length - from) : string.Empty; }
 
 	static float Number(string value) { return float.Parse(value, CultureInfo.InvariantCulture); }
 

@@ -166,18 +166,19 @@ namespace UnityEngine
 			MethodInfo method = Array.Find(found, m => m.GetParameters().Length == (value == null ? 0 : 1)) ?? found[0];
 			ParameterInfo[] parameters = method.GetParameters();
 			object[] args = new object[parameters.Length];
-			if(parameters.Length == 1)
-			{
-				Type p = parameters[0].ParameterType;
-				args[0] = value == null || p.IsInstanceOfType(value) ? value : Convert.ChangeType(value, p, CultureInfo.InvariantCulture);
-				if(args[0] == null && p.IsValueType) args[0] = Activator.CreateInstance(p);
-			}
 			try
 			{
+				if(parameters.Length == 1)
+				{
+					Type p = parameters[0].ParameterType;
+					args[0] = value == null || p.IsInstanceOfType(value) ? value : Convert.ChangeType(value, p, CultureInfo.InvariantCulture);
+					if(args[0] == null && p.IsValueType) args[0] = Activator.CreateInstance(p);
+				}
 				IEnumerator routine = method.Invoke(script, args) as IEnumerator;
 				if(routine != null) script.StartCoroutine(routine);
 			}
 			catch(TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			catch(FormatException e) { Debug.LogException(e); }
 			return true;
 		}
 
@@ -248,7 +249,7 @@ namespace UnityEngine
 			GameObject copy = Clone(source, null, map, made);
 			foreach(Component c in made) CopyFields(c, (Component)map[c], map);
 			if(!copy.prefab) foreach(Component c in made) if(map[c] is MonoBehaviour) Call((MonoBehaviour)map[c], "Awake");
-			if(copy.tag == "Popup") Print("popup: " + copy.name);
+			if(copy.tag == "Popup") Print("popup: " + source.name);
 			return component != null ? (Object)map[component] : copy;
 		}
 		static GameObject Clone(GameObject source, Transform parent, Dictionary<Object, Object> map, List<Component> made)
