@@ -20,6 +20,11 @@ public class Gameplay : MonoBehaviour
 		player.SetNewground(GameObject.Find("Newground"));
 	}
 
+	virtual public void LateUpdate() {
+		// The jumbotron and the power-up bar follow the power-up in use.
+		player.RenderCameraSpecials();
+	}
+
 	virtual public float GetLaneSpacing() {
 		return 1.5f;
 	}

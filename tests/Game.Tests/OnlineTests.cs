@@ -12,7 +12,8 @@ public class OnlineTests : GameTest
 	{
 		if(reply == null) return;
 		if(reply == "offline") { Application.internetReachability = NetworkReachability.NotReachable; return; }
-		string root = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
+		string root = Path.Combine(Path.GetTempPath(), "game-server-test");
+		if(Directory.Exists(root)) Directory.Delete(root, true);
 		Directory.CreateDirectory(Path.Combine(root, Path.GetDirectoryName(path)));
 		if(reply != "missing") File.WriteAllText(Path.Combine(root, path), reply);
 		GameServer.Root = root;
