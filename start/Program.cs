@@ -2,6 +2,7 @@
 // taps, keys and drags from standard input (see the README); prints scene loads, opened popups and
 // addresses, and log lines as they happen. Ends at the end of input or when the game quits.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
@@ -10,6 +11,8 @@ static class Program
 	static void Main(string[] args)
 	{
 		Engine.Printed += Console.WriteLine;
+		List<string[]> parts = new List<string[]>();
+		Engine.SceneLoaded += scene => parts.FindAll(p => p[1] == scene.name).ForEach(p => Make(scene.transform.Find(p[2]).gameObject, p, 3));
 		Engine.Reset(args.Length > 1 && args[0] == "--prefs" ? args[1] : "prefs.txt");
 		Engine.Launch("Splash");
 		string line;
@@ -23,7 +26,8 @@ static class Program
 				case "tap": Engine.Send(Engine.Target(), w[1], Rest(w, 2)); Engine.Frame(0.02f); break;
 				case "send": Engine.Send(GameObject.Find(w[1]), w[2], Rest(w, 3)); Engine.Frame(0.02f); break;
 				case "back": Engine.Key(KeyCode.Escape); Engine.Frame(0.02f); break;
-				case "press": Engine.Press(Number(w[1]), Number(w[2]), Pressed(w)); Engine.Frame(0.02f); break;
+				case "part": parts.Add(w); break;
+				case "press": Engine.Press(Number(w[1]), Number(w[2]), Make(GameObject.Find(w[3]), w, 4)); Engine.Frame(0.02f); break;
 				case "drag": Engine.Drag(Number(w[1]), Number(w[2]), 10); break;
 				case "release": Engine.Release(); Engine.Frame(0.02f); break;
 				case "tilt": Input.acceleration = new Vector3(Number(w[1]), 0, 0); break;
@@ -40,11 +44,10 @@ static class Program
 
 	static float Number(string value) { return float.Parse(value, CultureInfo.InvariantCulture); }
 
-	// The object pressed, by name or path; a script named after it is put on it where missing.
-	static GameObject Pressed(string[] w)
+	// Puts the script that the command's word at that place names on the object, where missing.
+	static GameObject Make(GameObject target, string[] w, int script)
 	{
-		GameObject target = GameObject.Find(w[3]);
-		if(w.Length > 4) target.GetComponent(Type.GetType(w[4] + ", Game"));
+		if(w.Length > script) target.GetComponent(Type.GetType(w[script] + ", Game"));
 		return target;
 	}
 }

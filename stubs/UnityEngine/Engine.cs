@@ -25,6 +25,8 @@ namespace UnityEngine
 		// Every printed line, in order; Printed also hands each one on as it happens.
 		public static readonly List<string> Lines = new List<string>();
 		public static event Action<string> Printed;
+		// Hands on each scene's object once its script has woken, before the scene's first frame.
+		public static event Action<GameObject> SceneLoaded;
 		public static bool HasQuit { get { return quit; } }
 
 		internal static void Print(string line)
@@ -109,6 +111,7 @@ namespace UnityEngine
 			scene.tag = "Scene";
 			Type type = FindScript(level);
 			if(type != null) scene.AddComponent(type);
+			if(SceneLoaded != null) SceneLoaded(scene);
 			foreach(MonoBehaviour s in Scripts()) Call(s, "OnLevelWasLoaded", index);
 		}
 

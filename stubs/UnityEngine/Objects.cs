@@ -141,10 +141,11 @@ namespace UnityEngine
 		{
 			foreach(GameObject go in Engine.SceneObjects())
 				if(go.activeInHierarchy && (go.name == name || ("/" + Engine.PathOf(go)).EndsWith("/" + name))) return go;
-			string[] parts = name.Split('/');
-			GameObject made = new GameObject(parts[0]);
+			int slash = name.IndexOf('/');
+			if(slash > 0) return Find(name.Substring(0, slash)).transform.Find(name.Substring(slash + 1)).gameObject;
+			GameObject made = new GameObject(name);
 			made.madeByLookup = true;
-			return parts.Length == 1 ? made : made.transform.Find(name.Substring(parts[0].Length + 1)).gameObject;
+			return made;
 		}
 		public static GameObject FindWithTag(string tag)
 		{
