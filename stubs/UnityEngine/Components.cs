@@ -12,7 +12,7 @@ namespace UnityEngine
 		public int height = 64;
 	}
 
-	public enum TextureFormat { RGB24, ARGB32, RGBA32 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture2D : Texture
 	{
@@ -45,7 +45,6 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
-		public Vector2 mainTextureScale = new Vector2(1, 1);
 	}
 
 	public class Renderer : Component
@@ -53,13 +52,11 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material ownMaterial;
 		public Material material { get { return ownMaterial ?? (ownMaterial = new Material()); } set { ownMaterial = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
@@ -99,7 +96,6 @@ namespace UnityEngine
 		public bool isKinematic;
 		public CollisionDetectionMode collisionDetectionMode;
 		public RigidbodyInterpolation interpolation;
-		public Vector3 velocity;
 	}
 
 	public class Collision
@@ -144,9 +140,7 @@ namespace UnityEngine
 			playStart = Time.time - playing.time;
 			return true;
 		}
-		public void Stop() { playing = null; }
 		public bool isPlaying { get { return playing != null && Time.time - playStart < playing.length; } }
-		public bool IsPlaying(string name) { return isPlaying && playing.name == name; }
 	}
 
 	public class AudioSource : Behaviour
@@ -155,7 +149,6 @@ namespace UnityEngine
 		public float volume = 1;
 		public float pitch = 1;
 		public bool loop;
-		public bool mute;
 		public bool isPlaying;
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
@@ -164,7 +157,6 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = string.Empty;
-		public Color color = Color.white;
 	}
 
 	// An orthographic view in layout units: 768 units across the screen's width, the screen's
@@ -172,7 +164,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public bool orthographic = true;
-		public float orthographicSize = 682;
 
 		public static Camera main
 		{

@@ -49,7 +49,7 @@ namespace UnityEngine
 			pressed = null;
 			quit = false;
 			Time.timeScale = 1;
-			Time.time = Time.realtimeSinceStartup = Time.deltaTime = Time.unscaledDeltaTime = 0;
+			Time.time = Time.realtimeSinceStartup = Time.deltaTime = 0;
 			Time.frameCount = 0;
 			Input.keysDown.Clear();
 			Input.mouseHeld = Input.mouseDown = Input.mouseUp = false;
@@ -76,7 +76,6 @@ namespace UnityEngine
 		public static void Frame(float dt)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = dt;
 			Time.realtimeSinceStartup += dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -105,7 +104,6 @@ namespace UnityEngine
 			int index;
 			if(!levels.TryGetValue(level, out index)) levels[level] = index = levels.Count;
 			Application.loadedLevelName = level;
-			Application.loadedLevel = index;
 			Print("scene: " + level);
 			GameObject scene = new GameObject(level);
 			scene.tag = "Scene";

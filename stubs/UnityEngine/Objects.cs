@@ -39,7 +39,6 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		public string tag = "Untagged";
-		public int layer;
 		internal bool active = true;
 		internal bool kept;
 		internal bool prefab;
@@ -67,7 +66,6 @@ namespace UnityEngine
 			active = value;
 			foreach(Transform child in transform) child.gameObject.SetActiveRecursively(value);
 		}
-		public bool CompareTag(string value) { return tag == value; }
 
 		public Component GetComponent(Type type)
 		{
@@ -121,7 +119,6 @@ namespace UnityEngine
 			}
 			if(!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -133,7 +130,6 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		// Finds an active object in the scene by name or by a "parent/child" path; what is not there
 		// is made blank, as the scene would have held it.
@@ -152,7 +148,6 @@ namespace UnityEngine
 			foreach(GameObject go in Engine.SceneObjects()) if(go.activeInHierarchy && go.tag == tag) return go;
 			return null;
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 
 	public class Component : Object
@@ -165,7 +160,6 @@ namespace UnityEngine
 		public Collider collider { get { return gameObject.collider; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Animation animation { get { return gameObject.animation; } }
-		public AudioSource audio { get { return gameObject.audio; } }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public Component[] GetComponentsInChildren(Type type) { return gameObject.GetComponentsInChildren(type); }
@@ -194,7 +188,6 @@ namespace UnityEngine
 			get { return parentTransform == null ? localEulerAngles : parentTransform.eulerAngles + localEulerAngles; }
 			set { localEulerAngles = parentTransform == null ? value : value - parentTransform.eulerAngles; }
 		}
-		public Vector3 lossyScale { get { return localScale; } }
 
 		// Setting the parent keeps the world position, as in the engine.
 		public Transform parent
@@ -243,7 +236,6 @@ namespace UnityEngine
 			}
 			return current;
 		}
-		public Transform FindChild(string name) { return Find(name); }
 	}
 
 	public class Behaviour : Component
@@ -285,6 +277,5 @@ namespace UnityEngine
 			foreach(Coroutine c in coroutines) c.done = true;
 			coroutines.Clear();
 		}
-		public static void print(object message) { Debug.Log(message); }
 	}
 }
