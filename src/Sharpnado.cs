@@ -12,8 +12,9 @@ public class Sharpnado : MonoBehaviour
 		if(time < 0) time = 0;
 
 		// While it rises, the platform carries its rider up, 3 yards at most.
-		Transform platform = GetPlacement().transform.parent;
-		if(GetDirection() == 1 && GetPlacement().animation.isPlaying && platform.position.y < 3) {
+		GameObject placement = GetPlacement();
+		Transform platform = placement.transform.parent;
+		if(GetDirection() == 1 && placement.animation.isPlaying && platform.position.y < 3) {
 			platform.position = platform.position + new Vector3(0, 2 * Time.deltaTime, 0);
 		}
 	}

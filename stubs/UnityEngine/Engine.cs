@@ -17,7 +17,7 @@ namespace UnityEngine
 		static readonly List<Object> destroyQueue = new List<Object>();
 		static readonly Dictionary<string, int> levels = new Dictionary<string, int>();
 		static readonly Dictionary<string, Type> scripts = new Dictionary<string, Type>();
-		static readonly Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
+		static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 		internal static string pendingLevel;
 		internal static bool quit;
 		static GameObject pressed;
@@ -154,7 +154,7 @@ namespace UnityEngine
 		{
 			Type type = script.GetType();
 			MethodInfo[] found;
-			string key = type.FullName + ":" + name;
+			(Type, string) key = (type, name);
 			if(!methods.TryGetValue(key, out found))
 			{
 				List<MethodInfo> list = new List<MethodInfo>();

@@ -136,7 +136,7 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			foreach(GameObject go in Engine.SceneObjects())
-				if(go.activeInHierarchy && (go.name == name || ("/" + Engine.PathOf(go)).EndsWith("/" + name))) return go;
+				if(go.activeInHierarchy && (go.name == name || (name.Contains("/") && ("/" + Engine.PathOf(go)).EndsWith("/" + name)))) return go;
 			int slash = name.IndexOf('/');
 			if(slash > 0) return Find(name.Substring(0, slash)).transform.Find(name.Substring(slash + 1)).gameObject;
 			GameObject made = new GameObject(name);
