@@ -17,7 +17,7 @@ public class Enemy : MonoBehaviour
 		if(Mathf.Abs(offset.x) >= 0.5f || Mathf.Abs(offset.z) > 0.5f || player.transform.position.y >= 0.5f) return;
 		met = true;
 
-		if(player.GetInvincible() != 0) {
+		if(player.GetInvincible() != 0 || player.GetBoost() != 0) {
 			dead = true;
 			player.OnEnemyKilled();
 		}

@@ -23,6 +23,8 @@ public class Gameplay : MonoBehaviour
 	virtual public void LateUpdate() {
 		// The jumbotron and the power-up bar follow the power-up in use.
 		player.RenderCameraSpecials();
+		// Bullet time runs the game at half speed until it ends; a popup's pause stays.
+		if(Time.timeScale != 0) Time.timeScale = player.GetBulletTime() != 0 ? 0.5f : 1;
 	}
 
 	virtual public float GetLaneSpacing() {

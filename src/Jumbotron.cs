@@ -5,6 +5,8 @@ public class Jumbotron : MonoBehaviour
 {
 	virtual public void DisplayPowerup(string value) {
 		SetText("Powerup", value);
+		// Clearing the power-up clears its value too.
+		if(value.Length == 0) SetText("PowerupValue", value);
 	}
 
 	virtual public void DisplayPowerupValue(string value) {

@@ -88,6 +88,7 @@ public class Options_Slider_Audio : MonoBehaviour
         // Position maps linearly to volume: at min it is 0, at the start position 0.5, at max 1.
         float value = (gameObject.transform.localPosition.x - min) / distance;
         self_.Render(value);
+        scene.SetVolume(((Component) transform.parent).gameObject.name, value);
     }
 
     private void OnDragStop()
@@ -163,7 +164,8 @@ public class Options_Slider_Audio : MonoBehaviour
     }
 
     /// <summary>
-    /// Clamps to 0..1, places the handle, and applies and saves the volume by the parent's name.
+    /// Clamps to 0..1, places the handle, and applies the volume by the parent's name; values
+    /// outside are saved only through callers, not here.
     /// </summary>
     public virtual void Render(float value)
     {
@@ -183,7 +185,6 @@ public class Options_Slider_Audio : MonoBehaviour
         ((Component) transform).transform.localPosition = (localPosition2 = localPosition);
         GameObject parent = ((Component) transform.parent).gameObject;
         Sound.Instance().SetVolume(parent.name, value);
-        scene.SetVolume(parent.name, value);
     }
 
     public virtual void Main()

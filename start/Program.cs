@@ -23,7 +23,7 @@ static class Program
 			switch(w[0])
 			{
 				case "wait": Engine.Run(Number(w[1])); break;
-				case "tap": Engine.Send(Engine.Target(), w[1], Rest(w, 2)); Engine.Frame(0.02f); break;
+				case "tap": Engine.Tap(w[1], Rest(w, 2)); Engine.Frame(0.02f); break;
 				case "send": Engine.Send(GameObject.Find(w[1]), w[2], Rest(w, 3)); Engine.Frame(0.02f); break;
 				case "back": Engine.Key(KeyCode.Escape); Engine.Frame(0.02f); break;
 				case "part": parts.Add(w); break;

@@ -172,6 +172,8 @@ namespace UnityEngine
 				if(parameters.Length == 1)
 				{
 					Type p = parameters[0].ParameterType;
+					// A word for an object names it, as GameObject.Find finds it.
+					if(p == typeof(GameObject) && value is string) value = GameObject.Find((string)value);
 					args[0] = value == null || p.IsInstanceOfType(value) ? value : Convert.ChangeType(value, p, CultureInfo.InvariantCulture);
 					if(args[0] == null && p.IsValueType) args[0] = Activator.CreateInstance(p);
 				}
@@ -179,7 +181,7 @@ namespace UnityEngine
 				if(routine != null) script.StartCoroutine(routine);
 			}
 			catch(TargetInvocationException e) { Debug.LogException(e.InnerException); }
-			catch(FormatException e) { Debug.LogException(e); }
+			catch(Exception e) when(e is FormatException || e is InvalidCastException) { Debug.LogException(e); }
 			return true;
 		}
 
@@ -348,10 +350,19 @@ namespace UnityEngine
 			return go;
 		}
 
-		// The object that a tap goes to: the open popup, else the scene.
-		public static GameObject Target()
+		// A tap goes to the open popup, else the scene, unless the word names a button there (by its
+		// name or its upArgument) whose collider is turned off: a touch on that reaches nothing.
+		public static void Tap(string message, string value)
 		{
-			return GameObject.FindWithTag("Popup") ?? GameObject.FindWithTag("Scene");
+			GameObject target = GameObject.FindWithTag("Popup") ?? GameObject.FindWithTag("Scene");
+			if(!target) return;
+			if(!string.IsNullOrEmpty(value))
+				foreach(Collider c in target.GetComponentsInChildren<Collider>())
+				{
+					Component button = c.gameObject.components.Find(b => b.GetType().Name == "UIButton");
+					if(!c.enabled && button != null && (c.name == value || value.Equals(button.GetType().GetField("upArgument").GetValue(button)))) return;
+				}
+			Send(target, message, value);
 		}
 		public static void Send(GameObject target, string message, string value)
 		{

@@ -19,7 +19,7 @@ public abstract class GameTest
 	protected static void Launch(string scene) { Engine.Launch(scene); }
 	protected static void Wait(float seconds) { Engine.Run(seconds); }
 	// A tap: the message that a button sends, to the open popup, else to the scene.
-	protected static void Tap(string message, string value) { Engine.Send(Engine.Target(), message, value); Engine.Frame(0.02f); }
+	protected static void Tap(string message, string value) { Engine.Tap(message, value); Engine.Frame(0.02f); }
 	protected static void Tap(string button) { Tap("OnClick", button); }
 	protected static GameObject Scene { get { return GameObject.FindWithTag("Scene"); } }
 	protected static GameObject Popup { get { return GameObject.FindWithTag("Popup"); } }

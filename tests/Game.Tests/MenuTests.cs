@@ -102,11 +102,13 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void SliderDragSavesAndSetsTheVolumeAndTheNextVisitShowsIt()
+	public void OpeningOptionsSavesNothingAndASliderDragSavesTheVolumeTheNextVisitShows()
 	{
-		Open("Options");
+		Launch("Options");
 		GameObject handle = SfxSlider();
-		Engine.Press(384, 682, handle);
+		Wait(1.5f);
+		Assert.False(PlayerPrefs.HasKey("Sfx") || PlayerPrefs.HasKey("Music"));
+		Engine.Press(168, 682, handle);
 		Engine.Drag(492, 682, 10);
 		Engine.Release();
 		Engine.Frame(0.02f);

@@ -142,19 +142,40 @@ public class RunTests : GameTest
 		Assert.Equal(8, PlayerPrefs.GetInt("HolesJumpedTotal"));
 	}
 
-	[Fact]
-	public void InvinciblePlayerKillsTheEnemyAndTheKillIsSaved()
+	[Theory]
+	[InlineData("Recovery", 2.5f)]
+	[InlineData("MegaBoost", 6)]
+	public void AnInvincibleOrBoostedPlayerKillsTheEnemyAndTheKillIsSaved(string item, float end)
 	{
 		StartRun("Field", "Rookie");
-		TapSlot("Recovery");
+		TapSlot(item);
 		PlaceAhead(Enemies[0], 3);
 		Wait(1);
 		Assert.False(Runner.GetDead());
 		ClearField();
-		Wait(2.5f);
+		Wait(end);
+		Assert.Equal("", Text("Jumbotron/PowerupValue"));
 		PlaceAhead(Enemies[1], 3);
 		Wait(2);
 		Assert.Equal(1, PlayerPrefs.GetInt("EnemiesKilledTotal"));
+	}
+
+	[Fact]
+	public void TimerRunsTheGameAtHalfSpeedButNotPastAPauseOrTheRunnersFall()
+	{
+		StartRun("Field", "Rookie");
+		TapSlot("Timer");
+		Wait(2);
+		Assert.InRange(Runner.GetBulletTime(), 8.9f, 9.1f);
+		Popups.Instance().Open("Popups/PopupRecovery");
+		Wait(0.1f);
+		Assert.Equal(0, Time.timeScale);
+		Popups.Instance().Close("");
+		PlaceAhead(Enemies[0], 3);
+		Wait(1);
+		Assert.True(Runner.GetDead());
+		Assert.Equal(1, Time.timeScale);
+		Assert.Equal("", Text("Jumbotron/PowerupValue"));
 	}
 
 	[Fact]
@@ -224,7 +245,7 @@ public class RunTests : GameTest
 	public void GarbageHidesAtOnceAndEmptiesItselfPastFiveHundred()
 	{
 		GameObject first = new GameObject("First");
-		Garbage.Instance().Add(first);
+		Engine.Send(Garbage.Instance().gameObject, "Add", "First");
 		Assert.False(first.activeSelf);
 		for(int i = 1; i < 500; i++) Garbage.Instance().Add(new GameObject("Thing"));
 		Engine.Frame(0.02f);

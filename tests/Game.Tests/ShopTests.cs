@@ -49,13 +49,16 @@ public class ShopTests : GameTest
 	[InlineData(9000, 1, "Boost", "Timer_150_Timer", false)]
 	[InlineData(9000, 1, "", "Timer_150_Timer", true)]
 	[InlineData(9000, 1, "Boost", "Character_2000_Rookie", true)]
-	public void BuyingIsRefusedWhenUnaffordableOrWithoutASlot(int coins, int slots, string slot1, string product, bool offered)
+	public void ATapOnATurnedOffBuyButtonIsRefusedWhenUnaffordableOrWithoutASlot(int coins, int slots, string slot1, string product, bool offered)
 	{
 		PlayerPrefs.SetInt("Coins", coins);
 		PlayerPrefs.SetInt("Slots", slots);
 		PlayerPrefs.SetString("Slot_1", slot1);
 		Open("Shop");
+		string before = string.Join("\n", Engine.Prefs());
 		Assert.Equal(offered, Row(product).Find("BtnBuy").collider.enabled);
+		Tap("OnClickProduct", product);
+		Assert.Equal(!offered, before == string.Join("\n", Engine.Prefs()));
 	}
 
 	[Fact]
@@ -66,7 +69,8 @@ public class ShopTests : GameTest
 		Transform rookie = Row("Character_2000_Rookie");
 		Assert.False(rookie.Find("BtnBuy").renderer.enabled);
 		Assert.True(rookie.Find("BtnSelect").collider.enabled);
-		Assert.False(Row("Character_5000_Linebacker").Find("BtnSelect").collider.enabled);
+		Tap("OnClickCharacter", "Linebacker");
+		Assert.Equal("", PlayerPrefs.GetString("Player"));
 		Tap("OnClickCharacter", "Rookie");
 		Assert.Equal("Rookie", PlayerPrefs.GetString("Player"));
 		Assert.Equal(0.5f, rookie.Find("BtnSelect").renderer.material.mainTextureOffset.x);
