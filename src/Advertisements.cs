@@ -45,11 +45,14 @@ public class Advertisements : MonoBehaviour
 
 			// connection is 0 here if Update already timed out the request, so a late response is
 			// dropped.
-			if(connection != 0 && www != null && string.IsNullOrEmpty(www.error) && www.texture && Textures.IsTextureValid(www.texture)) {
-				Texture2D texture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGB24, false);
+			// Each read of www.texture makes a new texture, so it is read once and destroyed after.
+			Texture2D downloaded = (connection != 0 && www != null && string.IsNullOrEmpty(www.error)) ? www.texture : null;
+			if(downloaded && Textures.IsTextureValid(downloaded)) {
+				Texture2D texture = new Texture2D(downloaded.width, downloaded.height, TextureFormat.RGB24, false);
 				texture.LoadImage(www.bytes);
 				jumbotron[i] = texture;
 			}
+			if(downloaded) Destroy(downloaded);
 
 			connection = 0;
 

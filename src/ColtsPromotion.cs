@@ -49,6 +49,7 @@ public class ColtsPromotion : MonoBehaviour
 		if(string.IsNullOrEmpty(www.text)) resultWasOk = false;
 		// Only a response body of exactly "1" counts as success.
 		if(www.text != "1") resultWasOk = false;
+		www.Dispose();
 		
 		string currentContest = Contest.Instance().currentContest;
 		

@@ -63,6 +63,7 @@ public class LoadingWebAdvertisement : MonoBehaviour
     public virtual void Update()
     {
         AnimateEnter();
+        AnimateExit();
         if (entered && selected.Length == 0)
         {
             timer -= Time.deltaTime;
@@ -84,8 +85,7 @@ public class LoadingWebAdvertisement : MonoBehaviour
             {
                 selected = RuntimeServices.op_Addition(selected, RuntimeServices.op_Addition("_", Levels.Instance().selected.name));
             }
-            // Scene loads straight away; AnimateExit is not called from Update, so there is no
-            // slide-out here.
+            // Scene loads straight away, with no slide-out; a click slides out through AnimateExit.
             OnExit();
         }
     }
@@ -187,13 +187,16 @@ public class LoadingWebAdvertisement : MonoBehaviour
         WWW www = new WWW(p);
         yield return (object)www;
 
-        if (www != null && string.IsNullOrEmpty(www.error) && (bool)(UnityEngine.Object)www.texture && Textures.IsTextureValid(www.texture))
+        // Each read of www.texture makes a new texture, so it is read once and destroyed after.
+        Texture2D downloaded = (www != null && string.IsNullOrEmpty(www.error)) ? www.texture : null;
+        if ((bool)(UnityEngine.Object)downloaded && Textures.IsTextureValid(downloaded))
         {
             // A new texture is decoded from the raw bytes rather than kept from the request, so it
             // outlives the disposed request.
-            texture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGB24, false);
+            texture = new Texture2D(downloaded.width, downloaded.height, TextureFormat.RGB24, false);
             texture.LoadImage(www.bytes);
         }
+        if ((bool)(UnityEngine.Object)downloaded) Destroy(downloaded);
         if (www != null)
         {
             www.Dispose();

@@ -214,13 +214,16 @@ public class Player:MonoBehaviour
                 // toward it. Input that already matches the lane does nothing.
                 if (targetLane != Mathf.Round(direction.x))
                 {
+                    // direction.x becomes the step, so the shift animation follows the move.
                     if (direction.x > targetLane)
                     {
                         targetLane++;
+                        direction.x = 1;
                     }
                     else
                     {
                         targetLane--;
+                        direction.x = -1;
                     }
                 }
                 else
@@ -613,7 +616,7 @@ public class Player:MonoBehaviour
         var shadowLossyScaleZ = shadowLossyScale.z = zp;
         shadow.transform.localScale = shadowLossyScale;
         float animationSpeed = 1;
-        if (currentAnimation != "ShiftRight" || currentAnimation != "ShiftLeft")
+        if (currentAnimation != "ShiftRight" && currentAnimation != "ShiftLeft")
         {
             animationSpeed *= 1.375000f;
         }

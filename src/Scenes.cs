@@ -48,9 +48,9 @@ public class Scenes : MonoBehaviour
 	This is triggered when the Scene has loaded
 	************************************************************/
 	virtual public void OnLevelWasLoaded(int level) {
-		// Only a load started through this class frees assets and unpauses; other level loads are
-		// ignored.
-		if(!loading) return;
+		// Only a load started through this class frees assets and unpauses, once its scene is in;
+		// other level loads, and the Loading scene on the way, are ignored.
+		if(!loading || Application.loadedLevelName == "Loading") return;
 
 		Resources.UnloadUnusedAssets();
 		System.GC.Collect();

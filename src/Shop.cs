@@ -282,8 +282,8 @@ public class Shop : MonoBehaviour
 			if(i == 0 || (type == "Slot" && !first))
 			{
 				itemNext.transform.Find("Rule1").gameObject.renderer.enabled = false;
-				if(type == "Slot") first = false;
 			}
+			if(type == "Slot") first = false;
 			
 			itemPrev = itemNext.transform.Find("Rule2").gameObject;
 			itemPrev.renderer.enabled = false;

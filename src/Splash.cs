@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 
 [System.Serializable]
@@ -46,14 +47,22 @@ public class Splash : MonoBehaviour
 			if(PlayerPrefs.GetInt("LastRatedVersion") != version)
 			{
 				string startDate = PlayerPrefs.GetString("DateSinceRatingPrompt");
-				string endDate = DateTime.Now.ToString();
+				string endDate = DateTime.Now.ToString(CultureInfo.InvariantCulture);
 				int launches = PlayerPrefs.GetInt("LaunchesSinceRatingPrompt")+1;
 				int count = 3;
 				// Launches stop counting at 3, so the stored value never goes above the threshold.
 				if(launches > count) launches = count;
 				
+				// Dates are kept in the invariant culture. One that does not read back (none stored,
+				// or saved in another format) starts the count again from now.
+				DateTime start;
+				if(!DateTime.TryParse(startDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out start))
+				{
+					start = DateTime.Now;
+					PlayerPrefs.SetString("DateSinceRatingPrompt", endDate);
+				}
 				// The day difference is rounded, so 0.5 days or more already counts as 1.
-				int diff = (int)Mathf.Round((float)(DateTime.Parse(endDate)-DateTime.Parse(startDate)).TotalDays);
+				int diff = (int)Mathf.Round((float)(DateTime.Parse(endDate, CultureInfo.InvariantCulture)-start).TotalDays);
 				if(launches >= count && diff >= 1 && Application.internetReachability != NetworkReachability.NotReachable)
 				{
 					PlayerPrefs.SetString("DateSinceRatingPrompt", endDate);

@@ -12,6 +12,6 @@ public class Startup : MonoBehaviour
 		AndroidHardwareButtons.Instance();
 		Sound.Instance();
 		// The first run starts the clock that Splash uses for the rating prompt.
-		if(!PlayerPrefs.HasKey("DateSinceRatingPrompt")) PlayerPrefs.SetString("DateSinceRatingPrompt", DateTime.Now.ToString());
+		if(!PlayerPrefs.HasKey("DateSinceRatingPrompt")) PlayerPrefs.SetString("DateSinceRatingPrompt", DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 }

@@ -27,12 +27,13 @@ public static class Text2
 		if(firstSplit.Length > 1)
 		    bold =  firstSplit[0];
 		
-		// Removes every "heading + marker" occurrence, not just the first; other breaks stay as
-		// markers and are not turned back into newlines.
+		// Removes every "heading + marker" occurrence, not just the first; other breaks are turned
+		// back into newlines.
 		value = value.Replace(bold + "‼", string.Empty);
+		value = value.Replace("‼", "\n");
 		
 		// limit counts characters of the body only; the heading is wrapped separately.
-		if(value.Length <= limit)
+		if(value.Length <= limit && bold.Length == 0)
 		{
 			return value;
 		}
@@ -53,7 +54,7 @@ public static class Text2
 			
 			string newLine = lastLine + space + word;
 			// A word longer than limit still gets a line of its own and is never split.
-			if(newLine.Length > limit)
+			if(newLine.Length > limit && lastLine.Length != 0)
 			{
 				lines.Add(word);
 			}

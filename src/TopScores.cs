@@ -227,8 +227,9 @@ public class TopScores : MonoBehaviour {
 	}
 	
 	public virtual void  OnClickBtnToggleCategory(){
-		// A toggle is ignored while a download is in progress, so requests never overlap.
-		if  ((Leaderboards.Instance().connection != 0))
+		// A toggle is ignored while a download is in progress, so requests never overlap. The first
+		// call starts one even so: a download left running by an earlier visit died with its scene.
+		if  ((Leaderboards.Instance().connection != 0) && (category != string.Empty))
 		{
 			return;
 		}

@@ -503,7 +503,7 @@ public class UIScrollPane : MonoBehaviour
                     }
                 }
             }
-            else if(this.transform.position.y > endPosition.y) //if the window is too far below
+            else if(pos.y > endPosition.y) //if the window is too far below
             {
                 if(dragging)
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -7,7 +8,7 @@ public class LaunchTests : GameTest
 {
 	static void ThirdLaunchADayLater()
 	{
-		PlayerPrefs.SetString("DateSinceRatingPrompt", DateTime.Now.AddDays(-2).ToString());
+		PlayerPrefs.SetString("DateSinceRatingPrompt", DateTime.Now.AddDays(-2).ToString(CultureInfo.InvariantCulture));
 		PlayerPrefs.SetInt("LaunchesSinceRatingPrompt", 2);
 	}
 
@@ -59,13 +60,31 @@ public class LaunchTests : GameTest
 	[InlineData(2, 2, false, 3)]
 	public void PromptWaitsForThreeLaunchesADayAndANetwork(int launchesBefore, int daysAgo, bool online, int launchesAfter)
 	{
-		PlayerPrefs.SetString("DateSinceRatingPrompt", DateTime.Now.AddDays(-daysAgo).ToString());
+		PlayerPrefs.SetString("DateSinceRatingPrompt", DateTime.Now.AddDays(-daysAgo).ToString(CultureInfo.InvariantCulture));
 		PlayerPrefs.SetInt("LaunchesSinceRatingPrompt", launchesBefore);
 		if(!online) Application.internetReachability = NetworkReachability.NotReachable;
 		Launch("Splash");
 		Wait(4);
 		Assert.Equal("Title", Level);
 		Assert.Equal(launchesAfter, PlayerPrefs.GetInt("LaunchesSinceRatingPrompt"));
+	}
+
+	[Fact]
+	public void ADateSavedUnderAnotherCultureCountsAgainFromNow()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
+		try
+		{
+			PlayerPrefs.SetString("DateSinceRatingPrompt", new DateTime(2026, 11, 25).ToString(CultureInfo.GetCultureInfo("de-DE")));
+			PlayerPrefs.SetInt("LaunchesSinceRatingPrompt", 2);
+			Launch("Splash");
+			Wait(1);
+			Assert.Equal("Title", Level);
+			Assert.Equal(3, PlayerPrefs.GetInt("LaunchesSinceRatingPrompt"));
+			Assert.Equal(DateTime.Now.Date, DateTime.Parse(PlayerPrefs.GetString("DateSinceRatingPrompt"), CultureInfo.InvariantCulture).Date);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]

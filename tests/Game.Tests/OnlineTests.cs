@@ -88,6 +88,15 @@ public class OnlineTests : GameTest
 		Assert.Equal(scene, Level);
 	}
 
+	[Fact]
+	public void ATapOnThePreGameScreenSlidesOutToItsScene()
+	{
+		Open("LoadingWebAdvertisement");
+		Tap("Title");
+		Wait(1);
+		Assert.Equal("Title", Level);
+	}
+
 	[Theory]
 	[InlineData("offline")]
 	[InlineData("missing")]

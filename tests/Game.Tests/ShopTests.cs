@@ -23,6 +23,15 @@ public class ShopTests : GameTest
 		Assert.Equal("1,234", Text("Coins"));
 	}
 
+	// Shop, trophy and achievement descriptions are wrapped at 42 characters under a bold heading.
+	[Theory]
+	[InlineData("Heading<br>Body", "<b>Heading</b>\n\nBody")]
+	[InlineData("Heading<br>First line<br>then a second line that runs past the limit", "<b>Heading</b>\n\nFirst line\nthen a second line that runs\npast the limit")]
+	public void DescriptionsKeepTheirHeadingAndEveryBreak(string description, string shown)
+	{
+		Assert.Equal(shown, Text2.AddLineBreaks(description, 42));
+	}
+
 	[Theory]
 	[InlineData(0, "", "Slot_500_Slot 1", "Slots\tint\t1")]
 	[InlineData(2, "Boost", "Wings_200_Wings", "Slot_2\tstring\tWings")]
