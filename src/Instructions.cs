@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Screen that slides its content in from above, shows two swipeable pages, and slides out again to
@@ -28,24 +26,19 @@ public class Instructions : MonoBehaviour
         // Input stays off until the slide-in finishes, so no button can be pressed while the
         // content is still moving.
         SingleTouch.Instance().EnableInput(false);
-        content = (GameObject)((Component)transform.Find("Content")).gameObject;
-        {
-            // Content starts 1364 units above its rest position; AnimateEnter brings it down to 0
-            // and AnimateExit carries it on down to -1364.
-            int num = 1364;
-            Vector3 vector = content.transform.localPosition;
-            float num2;
-            vector.y = (num2 = num);
-            Vector3 vector2;
-            content.transform.localPosition = (vector2 = vector);
-        }
-        UIScrollPane uIScrollPane = (UIScrollPane)(object)GameObject.Find("ScrollPane").GetComponent(typeof(UIScrollPane));
+        content = transform.Find("Content").gameObject;
+        // Content starts 1364 units above its rest position; AnimateEnter brings it down to 0
+        // and AnimateExit carries it on down to -1364.
+        Vector3 pos = content.transform.localPosition;
+        pos.y = 1364;
+        content.transform.localPosition = pos;
+        UIScrollPane scrollPane = (UIScrollPane)GameObject.Find("ScrollPane").GetComponent(typeof(UIScrollPane));
         GameObject[] views = new GameObject[]
         {
-            (GameObject)((Component)uIScrollPane.transform.Find("1")).gameObject,
-            (GameObject)((Component)uIScrollPane.transform.Find("2")).gameObject
+            scrollPane.transform.Find("1").gameObject,
+            scrollPane.transform.Find("2").gameObject
         };
-        uIScrollPane.InitIncremental(Camera.main, UIScrollPane.Axis.Horizontal, 1, views);
+        scrollPane.InitIncremental(Camera.main, UIScrollPane.Axis.Horizontal, 1, views);
         // Records that the instructions have been shown at least once.
         PlayerPrefs.SetInt("Instructions", 1);
     }
@@ -70,24 +63,24 @@ public class Instructions : MonoBehaviour
                 // move the content in the same frame.
                 if (selected.Length == 0)
                 {
-                    float num = 0f;
-                    float num2 = Mathf.Abs(content.transform.localPosition.y - num);
+                    float target = 0f;
+                    float speed = Mathf.Abs(content.transform.localPosition.y - target);
                     // Speed is proportional to the remaining distance, clamped to 100..2500 units
                     // per second; at 1364 away that is 20460, clamped to 2500, giving an ease-out
                     // that still finishes.
-                    num2 *= 15f;
-                    if (!(num2 <= 2500f)) num2 = 2500f;
-                    if (!(num2 >= 100f)) num2 = 100f;
-                    float num4 = content.transform.localPosition.y - num2 * Time.deltaTime;
+                    speed *= 15f;
+                    if (!(speed <= 2500f)) speed = 2500f;
+                    if (!(speed >= 100f)) speed = 100f;
+                    float dy = content.transform.localPosition.y - speed * Time.deltaTime;
                     // Snaps exactly to the target instead of overshooting on a long frame.
-                    if (!(num4 > num))
+                    if (!(dy > target))
                     {
-                        num4 = num;
+                        dy = target;
                         entered = true;
                     }
-                    Vector3 vector = content.transform.localPosition;
-                    vector.y = num4;
-                    content.transform.localPosition = vector;
+                    Vector3 pos = content.transform.localPosition;
+                    pos.y = dy;
+                    content.transform.localPosition = pos;
                     if (entered)
                     {
                         SingleTouch.Instance().EnableInput(true);
@@ -105,22 +98,22 @@ public class Instructions : MonoBehaviour
             {
                 if (selected.Length != 0)
                 {
-                    float num = -1364f;
+                    float target = -1364f;
                     // Distance already travelled from the rest position, so the exit starts slow
                     // and speeds up: at y 0 it is 0, clamped to 100.
-                    float num2 = Mathf.Abs(num) - Mathf.Abs(content.transform.localPosition.y - num);
-                    num2 *= 15f;
-                    if (!(num2 <= 2500f)) num2 = 2500f;
-                    if (!(num2 >= 100f)) num2 = 100f;
-                    float num4 = content.transform.localPosition.y - num2 * Time.deltaTime;
-                    if (!(num4 > num))
+                    float speed = Mathf.Abs(target) - Mathf.Abs(content.transform.localPosition.y - target);
+                    speed *= 15f;
+                    if (!(speed <= 2500f)) speed = 2500f;
+                    if (!(speed >= 100f)) speed = 100f;
+                    float dy = content.transform.localPosition.y - speed * Time.deltaTime;
+                    if (!(dy > target))
                     {
-                        num4 = num;
+                        dy = target;
                         exited = true;
                     }
-                    Vector3 vector = content.transform.localPosition;
-                    vector.y = num4;
-                    content.transform.localPosition = vector;
+                    Vector3 pos = content.transform.localPosition;
+                    pos.y = dy;
+                    content.transform.localPosition = pos;
                     if (exited)
                     {
                         OnExit();
@@ -141,10 +134,10 @@ public class Instructions : MonoBehaviour
                 {
                     selected = target;
                     // Disabling every collider blocks further taps during the exit animation.
-                    Component[] componentsInChildren = gameObject.GetComponentsInChildren(typeof(Collider));
-                    for (int i = 0; i < componentsInChildren.Length; i++)
+                    Component[] colliders = gameObject.GetComponentsInChildren(typeof(Collider));
+                    for (int i = 0; i < colliders.Length; i++)
                     {
-                        ((Collider)componentsInChildren[i]).enabled = false;
+                        ((Collider)colliders[i]).enabled = false;
                     }
                     Sound.Instance().sfxClickButton.Play();
                 }
@@ -154,16 +147,14 @@ public class Instructions : MonoBehaviour
 
     public virtual void OnExit()
     {
-        string text = selected;
-        string text2 = text;
         // Any other target leaves the screen where it is after the exit animation.
-        if (text2 == "BtnHome")
+        if (selected == "BtnHome")
         {
             Scenes.Instance().LoadScene("Title");
         }
         else
         {
-            if (!(text2 == "BtnBack"))
+            if (selected != "BtnBack")
             {
                 return;
             }

@@ -36,9 +36,9 @@ public class Loading : MonoBehaviour
         }
         if (!ended)
         {
-            float num = Time.realtimeSinceStartup - startTime;
+            float elapsed = Time.realtimeSinceStartup - startTime;
             // OnLoadSceneComplete runs exactly once, on the first frame past the buffer.
-            if (!(num <= buffer))
+            if (!(elapsed <= buffer))
             {
                 ended = true;
                 Scenes.Instance().OnLoadSceneComplete();

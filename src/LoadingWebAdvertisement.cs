@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Pre-game screen showing a random hint and, when one downloads in time, an advert, then starting
@@ -36,24 +34,16 @@ public class LoadingWebAdvertisement : MonoBehaviour
     public virtual void Awake()
     {
         Startup.Init();
-        content = (GameObject)((Component)transform.Find("Content")).gameObject;
-        {
-            int num = 1364;
-            Vector3 vector = content.transform.localPosition;
-            float num2;
-            vector.y = (num2 = num);
-            Vector3 vector2;
-            content.transform.localPosition = (vector2 = vector);
-        }
-        ad = (GameObject)((Component)content.transform.Find("Ad")).gameObject;
-        {
-            GameObject hint = (GameObject)((Component)content.transform.Find("Hint")).gameObject;
-            // Picks one of 14 hint textures, numbered 1 to 14, since Range with ints excludes the
-            // upper bound.
-            string path = RuntimeServices.op_Addition("Loading/load_hint", (object)(UnityEngine.Random.Range(0, 14) + 1));
-            hint.renderer.material.mainTexture = (Texture)Resources.Load(path, typeof(Texture2D));
-        }
-
+        content = transform.Find("Content").gameObject;
+        Vector3 pos = content.transform.localPosition;
+        pos.y = 1364;
+        content.transform.localPosition = pos;
+        ad = content.transform.Find("Ad").gameObject;
+        GameObject hint = content.transform.Find("Hint").gameObject;
+        // Picks one of 14 hint textures, numbered 1 to 14, since Range with ints excludes the
+        // upper bound.
+        string path = "Loading/load_hint" + (UnityEngine.Random.Range(0, 14) + 1);
+        hint.renderer.material.mainTexture = (Texture)Resources.Load(path, typeof(Texture2D));
     }
 
     public virtual void Start()
@@ -69,9 +59,9 @@ public class LoadingWebAdvertisement : MonoBehaviour
             timer -= Time.deltaTime;
             // The advert is shown only when the countdown has at most one second left, after which
             // the timer restarts at 3 so it stays visible for 3 seconds; it shows at most once.
-            if (!(timer > 1f) && (bool)(UnityEngine.Object)texture && !loaded)
+            if (!(timer > 1f) && texture && !loaded)
             {
-                ad.renderer.material.mainTexture = (Texture)texture;
+                ad.renderer.material.mainTexture = texture;
                 timer = 3f;
                 loaded = true;
             }
@@ -83,7 +73,7 @@ public class LoadingWebAdvertisement : MonoBehaviour
             // Mini games load a scene named "Gameplay_" plus the level name.
             if (Levels.Instance().selected.type == "MiniGame")
             {
-                selected = RuntimeServices.op_Addition(selected, RuntimeServices.op_Addition("_", Levels.Instance().selected.name));
+                selected = selected + "_" + Levels.Instance().selected.name;
             }
             // Scene loads straight away, with no slide-out; a click slides out through AnimateExit.
             OnExit();
@@ -92,30 +82,29 @@ public class LoadingWebAdvertisement : MonoBehaviour
 
     public virtual void AnimateEnter()
     {
-        LoadingWebAdvertisement self_ = this;
         if (!entered)
         {
             checked
             {
                 if (selected.Length == 0)
                 {
-                    float num = 0f;
-                    float num2 = Mathf.Abs(content.transform.localPosition.y - num);
-                    num2 *= 15f;
-                    if (!(num2 <= 2500f)) num2 = 2500f;
-                    if (!(num2 >= 100f)) num2 = 100f;
-                    float num4 = content.transform.localPosition.y - num2 * Time.deltaTime;
-                    if (!(num4 > num))
+                    float target = 0f;
+                    float speed = Mathf.Abs(content.transform.localPosition.y - target);
+                    speed *= 15f;
+                    if (!(speed <= 2500f)) speed = 2500f;
+                    if (!(speed >= 100f)) speed = 100f;
+                    float dy = content.transform.localPosition.y - speed * Time.deltaTime;
+                    if (!(dy > target))
                     {
-                        num4 = num;
+                        dy = target;
                         entered = true;
                         // Download begins only after the slide-in ends, so the countdown and the
                         // download start together.
-                        StartCoroutine(self_.LoadAd());
+                        StartCoroutine(LoadAd());
                     }
-                    Vector3 vector = content.transform.localPosition;
-                    vector.y = num4;
-                    content.transform.localPosition = vector;
+                    Vector3 pos = content.transform.localPosition;
+                    pos.y = dy;
+                    content.transform.localPosition = pos;
                 }
             }
         }
@@ -129,20 +118,20 @@ public class LoadingWebAdvertisement : MonoBehaviour
             {
                 if (selected.Length != 0)
                 {
-                    float num = -1364f;
-                    float num2 = Mathf.Abs(num) - Mathf.Abs(content.transform.localPosition.y - num);
-                    num2 *= 15f;
-                    if (!(num2 <= 2500f)) num2 = 2500f;
-                    if (!(num2 >= 100f)) num2 = 100f;
-                    float num4 = content.transform.localPosition.y - num2 * Time.deltaTime;
-                    if (!(num4 > num))
+                    float target = -1364f;
+                    float speed = Mathf.Abs(target) - Mathf.Abs(content.transform.localPosition.y - target);
+                    speed *= 15f;
+                    if (!(speed <= 2500f)) speed = 2500f;
+                    if (!(speed >= 100f)) speed = 100f;
+                    float dy = content.transform.localPosition.y - speed * Time.deltaTime;
+                    if (!(dy > target))
                     {
-                        num4 = num;
+                        dy = target;
                         exited = true;
                     }
-                    Vector3 vector = content.transform.localPosition;
-                    vector.y = num4;
-                    content.transform.localPosition = vector;
+                    Vector3 pos = content.transform.localPosition;
+                    pos.y = dy;
+                    content.transform.localPosition = pos;
                     if (exited)
                     {
                         OnExit();
@@ -161,10 +150,10 @@ public class LoadingWebAdvertisement : MonoBehaviour
         checked
         {
             selected = target;
-            Component[] componentsInChildren = gameObject.GetComponentsInChildren(typeof(Collider));
-            for (int i = 0; i < componentsInChildren.Length; i++)
+            Component[] colliders = gameObject.GetComponentsInChildren(typeof(Collider));
+            for (int i = 0; i < colliders.Length; i++)
             {
-                ((Collider)componentsInChildren[i]).enabled = false;
+                ((Collider)colliders[i]).enabled = false;
             }
             Sound.Instance().sfxClickButton.Play();
         }
@@ -183,20 +172,20 @@ public class LoadingWebAdvertisement : MonoBehaviour
             yield break;
         }
         // A cache-busting suffix is appended so the advert is fetched fresh every time.
-        string p = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Services.host, "ingameads/ad_web"), (object)Advertisements.Instance().GetLoadingWebAdvertisementIndex()), ".png"), Services.GetNoCache());
-        WWW www = new WWW(p);
-        yield return (object)www;
+        string url = Services.host + "ingameads/ad_web" + Advertisements.Instance().GetLoadingWebAdvertisementIndex() + ".png" + Services.GetNoCache();
+        WWW www = new WWW(url);
+        yield return www;
 
         // Each read of www.texture makes a new texture, so it is read once and destroyed after.
         Texture2D downloaded = (www != null && string.IsNullOrEmpty(www.error)) ? www.texture : null;
-        if ((bool)(UnityEngine.Object)downloaded && Textures.IsTextureValid(downloaded))
+        if (downloaded && Textures.IsTextureValid(downloaded))
         {
             // A new texture is decoded from the raw bytes rather than kept from the request, so it
             // outlives the disposed request.
             texture = new Texture2D(downloaded.width, downloaded.height, TextureFormat.RGB24, false);
             texture.LoadImage(www.bytes);
         }
-        if ((bool)(UnityEngine.Object)downloaded) Destroy(downloaded);
+        if (downloaded) Destroy(downloaded);
         if (www != null)
         {
             www.Dispose();

@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Hub screen routing each button to its scene after the slide-out animation.
@@ -25,20 +23,17 @@ public class MainMenu : MonoBehaviour
     {
         Startup.Init();
         SingleTouch.Instance().EnableInput(false);
-        content = (GameObject)((Component)transform.Find("Content")).gameObject;
-        int num = 1364;
-        Vector3 vector = content.transform.localPosition;
-        float num2;
-        vector.y = (num2 = num);
-        Vector3 vector2;
-        content.transform.localPosition = (vector2 = vector);
+        content = transform.Find("Content").gameObject;
+        Vector3 pos = content.transform.localPosition;
+        pos.y = 1364;
+        content.transform.localPosition = pos;
     }
 
     public virtual void Start()
     {
         // With several levels, any earlier level choice is cleared so the player has to pick
         // again.
-        if (Extensions.get_length((System.Array)(object)Levels.Instance().levels) > 1)
+        if (Levels.Instance().levels.Length > 1)
         {
             Levels.Instance().Select(string.Empty);
         }
@@ -58,20 +53,20 @@ public class MainMenu : MonoBehaviour
             {
                 if (selected.Length == 0)
                 {
-                    float num = 0f;
-                    float num2 = Mathf.Abs(content.transform.localPosition.y - num);
-                    num2 *= 15f;
-                    if (!(num2 <= 2500f)) num2 = 2500f;
-                    if (!(num2 >= 100f)) num2 = 100f;
-                    float num4 = content.transform.localPosition.y - num2 * Time.deltaTime;
-                    if (!(num4 > num))
+                    float target = 0f;
+                    float speed = Mathf.Abs(content.transform.localPosition.y - target);
+                    speed *= 15f;
+                    if (!(speed <= 2500f)) speed = 2500f;
+                    if (!(speed >= 100f)) speed = 100f;
+                    float dy = content.transform.localPosition.y - speed * Time.deltaTime;
+                    if (!(dy > target))
                     {
-                        num4 = num;
+                        dy = target;
                         entered = true;
                     }
-                    Vector3 vector = content.transform.localPosition;
-                    vector.y = num4;
-                    content.transform.localPosition = vector;
+                    Vector3 pos = content.transform.localPosition;
+                    pos.y = dy;
+                    content.transform.localPosition = pos;
                     if (entered)
                     {
                         SingleTouch.Instance().EnableInput(true);
@@ -89,20 +84,20 @@ public class MainMenu : MonoBehaviour
             {
                 if (selected.Length != 0)
                 {
-                    float num = -1364f;
-                    float num2 = Mathf.Abs(num) - Mathf.Abs(content.transform.localPosition.y - num);
-                    num2 *= 15f;
-                    if (!(num2 <= 2500f)) num2 = 2500f;
-                    if (!(num2 >= 100f)) num2 = 100f;
-                    float num4 = content.transform.localPosition.y - num2 * Time.deltaTime;
-                    if (!(num4 > num))
+                    float target = -1364f;
+                    float speed = Mathf.Abs(target) - Mathf.Abs(content.transform.localPosition.y - target);
+                    speed *= 15f;
+                    if (!(speed <= 2500f)) speed = 2500f;
+                    if (!(speed >= 100f)) speed = 100f;
+                    float dy = content.transform.localPosition.y - speed * Time.deltaTime;
+                    if (!(dy > target))
                     {
-                        num4 = num;
+                        dy = target;
                         exited = true;
                     }
-                    Vector3 vector = content.transform.localPosition;
-                    vector.y = num4;
-                    content.transform.localPosition = vector;
+                    Vector3 pos = content.transform.localPosition;
+                    pos.y = dy;
+                    content.transform.localPosition = pos;
                     if (exited)
                     {
                         OnExit();
@@ -124,8 +119,8 @@ public class MainMenu : MonoBehaviour
                     {
                         // Play is refused until a control scheme has been saved; a popup asks for
                         // one first.
-                        string @string = PlayerPrefs.GetString("ControlScheme");
-                        if (string.IsNullOrEmpty(@string) || @string.Length == 0)
+                        string controlScheme = PlayerPrefs.GetString("ControlScheme");
+                        if (string.IsNullOrEmpty(controlScheme) || controlScheme.Length == 0)
                         {
                             Sound.Instance().sfxClickButton.Play();
                             Popups.Instance().Open("Popups/PopupDefaultControlScheme");
@@ -133,21 +128,21 @@ public class MainMenu : MonoBehaviour
                         }
                         // With several levels and none chosen, a level picker opens instead of
                         // starting.
-                        if (Extensions.get_length((System.Array)(object)Levels.Instance().levels) > 1 && Levels.Instance().selected == null)
+                        if (Levels.Instance().levels.Length > 1 && Levels.Instance().selected == null)
                         {
                             Popups.Instance().Open("Popups/PopupSelectLevel");
                             return;
                         }
                     }
                     selected = target;
-                    Component[] componentsInChildren = gameObject.GetComponentsInChildren(typeof(Collider));
-                    for (int i = 0; i < componentsInChildren.Length; i++)
+                    Component[] colliders = gameObject.GetComponentsInChildren(typeof(Collider));
+                    for (int i = 0; i < colliders.Length; i++)
                     {
-                        ((Collider)componentsInChildren[i]).enabled = false;
+                        ((Collider)colliders[i]).enabled = false;
                     }
                     // Skips the click sound when several levels exist and one is chosen, which is
                     // always the case for Play once it gets this far.
-                    if (Extensions.get_length((System.Array)(object)Levels.Instance().levels) > 1 && Levels.Instance().selected != null)
+                    if (Levels.Instance().levels.Length > 1 && Levels.Instance().selected != null)
                     {
                         return;
                     }
@@ -159,40 +154,38 @@ public class MainMenu : MonoBehaviour
 
     public virtual void OnExit()
     {
-        string text = selected;
-        string text2 = text;
-        if (text2 == "BtnBack")
+        if (selected == "BtnBack")
         {
             Scenes.Instance().LoadScene("Title");
             return;
         }
-        if (text2 == "BtnInstructions")
+        if (selected == "BtnInstructions")
         {
             Scenes.Instance().LoadScene("Instructions");
             return;
         }
-        if (text2 == "BtnOptions")
+        if (selected == "BtnOptions")
         {
             Scenes.Instance().LoadScene("Options");
             return;
         }
-        if (text2 == "BtnPlay")
+        if (selected == "BtnPlay")
         {
             // Play goes through the advert and hint screen, not straight into gameplay.
             Scenes.Instance().LoadScene("LoadingWebAdvertisement");
             return;
         }
-        if (text2 == "BtnScores")
+        if (selected == "BtnScores")
         {
             Scenes.Instance().LoadScene("TopScores");
             return;
         }
-        if (text2 == "BtnShop")
+        if (selected == "BtnShop")
         {
             Scenes.Instance().LoadScene("Shop");
             return;
         }
-        if (!(text2 == "BtnTrophies"))
+        if (selected != "BtnTrophies")
         {
             return;
         }

@@ -1,8 +1,5 @@
 using System;
-using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Settings screen for control scheme and the two volume sliders; each change is saved to
@@ -33,18 +30,14 @@ public class Options : MonoBehaviour
     {
         Startup.Init();
         SingleTouch.Instance().EnableInput(false);
-        content = (GameObject)((Component)transform.Find("Content")).gameObject;
-        int num = 1364;
-        Vector3 vector = content.transform.localPosition;
-        float num2;
-        vector.y = (num2 = num);
-        Vector3 vector2;
-        content.transform.localPosition = (vector2 = vector);
+        content = transform.Find("Content").gameObject;
+        Vector3 pos = content.transform.localPosition;
+        pos.y = 1364;
+        content.transform.localPosition = pos;
     }
 
     public virtual void Start()
     {
-        Options self_ = this;
         // Missing keys read back as an empty string and 0, so a first run shows no scheme selected
         // and both sliders at zero.
         controlScheme = PlayerPrefs.GetString("ControlScheme");
@@ -52,7 +45,7 @@ public class Options : MonoBehaviour
         music = PlayerPrefs.GetFloat("Music");
         // Rendering happens in Start so the slider components' Awake, which sets their range, has
         // already run.
-        self_.RenderOptions();
+        RenderOptions();
     }
 
     public virtual void Update()
@@ -69,20 +62,20 @@ public class Options : MonoBehaviour
             {
                 if (selected.Length == 0)
                 {
-                    float num = 0f;
-                    float num2 = Mathf.Abs(content.transform.localPosition.y - num);
-                    num2 *= 15f;
-                    if (!(num2 <= 2500f)) num2 = 2500f;
-                    if (!(num2 >= 100f)) num2 = 100f;
-                    float num4 = content.transform.localPosition.y - num2 * Time.deltaTime;
-                    if (!(num4 > num))
+                    float target = 0f;
+                    float speed = Mathf.Abs(content.transform.localPosition.y - target);
+                    speed *= 15f;
+                    if (!(speed <= 2500f)) speed = 2500f;
+                    if (!(speed >= 100f)) speed = 100f;
+                    float dy = content.transform.localPosition.y - speed * Time.deltaTime;
+                    if (!(dy > target))
                     {
-                        num4 = num;
+                        dy = target;
                         entered = true;
                     }
-                    Vector3 vector = content.transform.localPosition;
-                    vector.y = num4;
-                    content.transform.localPosition = vector;
+                    Vector3 pos = content.transform.localPosition;
+                    pos.y = dy;
+                    content.transform.localPosition = pos;
                     if (entered)
                     {
                         SingleTouch.Instance().EnableInput(true);
@@ -100,20 +93,20 @@ public class Options : MonoBehaviour
             {
                 if (selected.Length != 0)
                 {
-                    float num = -1364f;
-                    float num2 = Mathf.Abs(num) - Mathf.Abs(content.transform.localPosition.y - num);
-                    num2 *= 15f;
-                    if (!(num2 <= 2500f)) num2 = 2500f;
-                    if (!(num2 >= 100f)) num2 = 100f;
-                    float num4 = content.transform.localPosition.y - num2 * Time.deltaTime;
-                    if (!(num4 > num))
+                    float target = -1364f;
+                    float speed = Mathf.Abs(target) - Mathf.Abs(content.transform.localPosition.y - target);
+                    speed *= 15f;
+                    if (!(speed <= 2500f)) speed = 2500f;
+                    if (!(speed >= 100f)) speed = 100f;
+                    float dy = content.transform.localPosition.y - speed * Time.deltaTime;
+                    if (!(dy > target))
                     {
-                        num4 = num;
+                        dy = target;
                         exited = true;
                     }
-                    Vector3 vector = content.transform.localPosition;
-                    vector.y = num4;
-                    content.transform.localPosition = vector;
+                    Vector3 pos = content.transform.localPosition;
+                    pos.y = dy;
+                    content.transform.localPosition = pos;
                     if (exited)
                     {
                         OnExit();
@@ -135,10 +128,10 @@ public class Options : MonoBehaviour
                 if (selected.Length == 0)
                 {
                     selected = target;
-                    Component[] componentsInChildren = gameObject.GetComponentsInChildren(typeof(Collider));
-                    for (int i = 0; i < componentsInChildren.Length; i++)
+                    Component[] colliders = gameObject.GetComponentsInChildren(typeof(Collider));
+                    for (int i = 0; i < colliders.Length; i++)
                     {
-                        ((Collider)componentsInChildren[i]).enabled = false;
+                        ((Collider)colliders[i]).enabled = false;
                     }
                     Sound.Instance().sfxClickButton.Play();
                 }
@@ -148,15 +141,13 @@ public class Options : MonoBehaviour
 
     public virtual void OnExit()
     {
-        string text = selected;
-        string text2 = text;
-        if (text2 == "BtnHome")
+        if (selected == "BtnHome")
         {
             Scenes.Instance().LoadScene("Title");
         }
         else
         {
-            if (!(text2 == "BtnBack"))
+            if (selected != "BtnBack")
             {
                 return;
             }
@@ -166,11 +157,10 @@ public class Options : MonoBehaviour
 
     public virtual void OnClickControlScheme(string value)
     {
-        Options self_ = this;
         // Schemes are stored in lower case, matching the lowered button names compared in
         // RenderControlScheme.
         SetControlScheme(value.ToLower());
-        self_.RenderControlScheme();
+        RenderControlScheme();
     }
 
     /// <summary>
@@ -187,11 +177,9 @@ public class Options : MonoBehaviour
     /// </summary>
     public virtual void SetVolume(string type, float value)
     {
-        string text = type;
-        string text2 = text;
-        if (!(text2 == "Sfx"))
+        if (type != "Sfx")
         {
-            if (!(text2 == "Music"))
+            if (type != "Music")
             {
                 return;
             }
@@ -207,9 +195,8 @@ public class Options : MonoBehaviour
 
     private void RenderOptions()
     {
-        Options self_ = this;
-        self_.RenderControlScheme();
-        self_.RenderAudio();
+        RenderControlScheme();
+        RenderAudio();
     }
 
     /// <summary>
@@ -217,38 +204,32 @@ public class Options : MonoBehaviour
     /// </summary>
     private void RenderAudio()
     {
-        GameObject gameObject = GameObject.Find("Content");
-        Options_Slider_Audio[] array = gameObject.GetComponentsInChildren<Options_Slider_Audio>();
-        for (int num = 0; num < array.Length; num++)
+        Options_Slider_Audio[] sliders = GameObject.Find("Content").GetComponentsInChildren<Options_Slider_Audio>();
+        for (int i = 0; i < sliders.Length; i++)
         {
-            Options_Slider_Audio options_Slider_Audio = array[num];
-            string name = options_Slider_Audio.transform.parent.name;
+            Options_Slider_Audio slider = sliders[i];
+            string name = slider.transform.parent.name;
             if (name == "Sfx")
             {
-                options_Slider_Audio.Render(sfx);
+                slider.Render(sfx);
             }
             else if (name == "Music")
             {
-                options_Slider_Audio.Render(music);
+                slider.Render(music);
             }
         }
     }
 
     private void RenderControlScheme()
     {
-        GameObject gameObject = GameObject.Find("ControlSchemes");
-        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator((object)gameObject.transform);
-        while (enumerator.MoveNext())
+        foreach (Transform scheme in GameObject.Find("ControlSchemes").transform)
         {
-            object current = enumerator.Current;
-            Transform transform = current as Transform;
-            UnityRuntimeServices.Update(enumerator, current);
             // Only children with a collider are treated as scheme buttons; the selected one is the
             // one whose lowered name equals the saved scheme.
-            if ((bool) (UnityEngine.Object) ((Component) transform).gameObject.collider)
+            if (scheme.gameObject.collider)
             {
-                UIButton component = ((Component) transform).gameObject.GetComponent<UIButton>();
-                component.SetSelected(((Component) transform).gameObject.name.ToLower() == controlScheme);
+                UIButton button = scheme.gameObject.GetComponent<UIButton>();
+                button.SetSelected(scheme.gameObject.name.ToLower() == controlScheme);
             }
         }
     }

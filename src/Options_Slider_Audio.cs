@@ -26,29 +26,27 @@ public class Options_Slider_Audio : MonoBehaviour
 
     public virtual void Awake()
     {
-        scene = (Options)(object)GameObject.FindWithTag("Scene").GetComponent(typeof(Options));
+        scene = (Options)GameObject.FindWithTag("Scene").GetComponent(typeof(Options));
         cam = Camera.main;
         // Travel is 216 units each side of the start position, 432 in all, so the handle must
         // start centred.
-        float num = 216f;
-        max = ((Component) this).transform.localPosition.x + num;
-        min = ((Component) this).transform.localPosition.x - num;
+        float travel = 216f;
+        max = transform.localPosition.x + travel;
+        min = transform.localPosition.x - travel;
         distance = Mathf.Abs(max - min);
     }
 
     public virtual void Update()
     {
-        Options_Slider_Audio self_ = this;
         // Dragging is frozen while game time is paused.
         if (Time.timeScale != 0f)
         {
-            self_.OnDragStay();
+            OnDragStay();
         }
     }
 
     public virtual void OnMouseDown()
     {
-        Options_Slider_Audio self_ = this;
         if (SingleTouch.Instance().GetInputEnabled())
         {
             checked
@@ -56,7 +54,7 @@ public class Options_Slider_Audio : MonoBehaviour
                 // Multi-touch does not start a drag.
                 if (Input.touchCount <= 1)
                 {
-                    self_.OnDragStart();
+                    OnDragStart();
                 }
             }
         }
@@ -64,15 +62,13 @@ public class Options_Slider_Audio : MonoBehaviour
 
     private void OnDragStart()
     {
-        Options_Slider_Audio self_ = this;
         selected = true;
-        ((Component)this).renderer.material.color = new Color(0.902f, 0.098f, 0.224f, 1f);
-        self_.Drag(true);
+        renderer.material.color = new Color(0.902f, 0.098f, 0.224f, 1f);
+        Drag(true);
     }
 
     private void OnDragStay()
     {
-        Options_Slider_Audio self_ = this;
         if (!selected)
         {
             return;
@@ -80,27 +76,27 @@ public class Options_Slider_Audio : MonoBehaviour
         // Releasing or adding a second finger ends the drag.
         if (!Input.GetMouseButton(0) || Input.touchCount > 1)
         {
-            self_.OnDragStop();
+            OnDragStop();
             return;
         }
-        self_.Drag(false);
-        self_.Bound();
+        Drag(false);
+        Bound();
         // Position maps linearly to volume: at min it is 0, at the start position 0.5, at max 1.
         float value = (gameObject.transform.localPosition.x - min) / distance;
-        self_.Render(value);
-        scene.SetVolume(((Component) transform.parent).gameObject.name, value);
+        Render(value);
+        scene.SetVolume(transform.parent.gameObject.name, value);
     }
 
     private void OnDragStop()
     {
         selected = false;
-        ((Component)this).renderer.material.color = new Color(1f, 1f, 1f, 1f);
+        renderer.material.color = new Color(1f, 1f, 1f, 1f);
     }
 
     private void Drag(bool calibrate)
     {
         Vector3 forward = Vector3.forward;
-        Plane plane = new Plane(forward, ((Component) this).transform.position);
+        Plane plane = new Plane(forward, transform.position);
         Ray ray = cam.ScreenPointToRay(Input.mousePosition);
         float distance = 0f;
         if (!plane.Raycast(ray, out distance))
@@ -112,54 +108,39 @@ public class Options_Slider_Audio : MonoBehaviour
         {
             // Keeps the offset between the finger and the handle so the handle does not jump to
             // the touch point.
-            startDistanceFromTouch = ((Component) transform).transform.position - point;
+            startDistanceFromTouch = transform.position - point;
         }
-        float num = (point + startDistanceFromTouch).x;
-        Vector3 position = ((Component) transform).transform.position;
-        float num2;
-        position.x = (num2 = num);
-        Vector3 position2;
-        ((Component) transform).transform.position = (position2 = position);
+        Vector3 position = transform.position;
+        position.x = (point + startDistanceFromTouch).x;
+        transform.position = position;
     }
 
     private void Bound()
     {
-        Options_Slider_Audio self_ = this;
-        bool flag = false;
-        float x;
-        if (!(((Component) transform).transform.localPosition.x >= min))
+        bool clamped = false;
+        if (!(transform.localPosition.x >= min))
         {
-            x = min;
-            Vector3 localPosition = ((Component) transform).transform.localPosition;
-            float x2;
-            localPosition.x = (x2 = x);
-            Vector3 localPosition2;
-            ((Component) transform).transform.localPosition = (localPosition2 = localPosition);
-            flag = true;
+            Vector3 localPosition = transform.localPosition;
+            localPosition.x = min;
+            transform.localPosition = localPosition;
+            clamped = true;
         }
-        float x3;
-        if (!(((Component) transform).transform.localPosition.x <= max))
+        if (!(transform.localPosition.x <= max))
         {
-            x3 = max;
-            Vector3 localPosition3 = ((Component) transform).transform.localPosition;
-            float x4;
-            localPosition3.x = (x4 = x3);
-            Vector3 localPosition4;
-            ((Component) transform).transform.localPosition = (localPosition4 = localPosition3);
-            flag = true;
+            Vector3 localPosition = transform.localPosition;
+            localPosition.x = max;
+            transform.localPosition = localPosition;
+            clamped = true;
         }
-        int num = 0;
-        Vector3 localPosition5 = ((Component) transform).transform.localPosition;
-        float y;
+        Vector3 trackPosition = transform.localPosition;
         // Keeps the handle on its track whatever the drag did to y.
-        localPosition5.y = (y = num);
-        Vector3 localPosition6;
-        ((Component) transform).transform.localPosition = (localPosition6 = localPosition5);
+        trackPosition.y = 0;
+        transform.localPosition = trackPosition;
         // After clamping, the offset is recalibrated so dragging back moves the handle at once
         // instead of first covering the distance beyond the end.
-        if (flag)
+        if (clamped)
         {
-            self_.Drag(flag);
+            Drag(clamped);
         }
     }
 
@@ -177,13 +158,10 @@ public class Options_Slider_Audio : MonoBehaviour
         {
             value = 0f;
         }
-        float num3 = (min + value * distance);
-        Vector3 localPosition = ((Component) transform).transform.localPosition;
-        float x;
-        localPosition.x = (x = num3);
-        Vector3 localPosition2;
-        ((Component) transform).transform.localPosition = (localPosition2 = localPosition);
-        GameObject parent = ((Component) transform.parent).gameObject;
+        Vector3 localPosition = transform.localPosition;
+        localPosition.x = min + value * distance;
+        transform.localPosition = localPosition;
+        GameObject parent = transform.parent.gameObject;
         Sound.Instance().SetVolume(parent.name, value);
     }
 
