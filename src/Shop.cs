@@ -33,7 +33,7 @@ public class Shop : MonoBehaviour
 		// Input stays off until AnimateEnter reaches rest, so no click lands mid-slide.
 		SingleTouch.Instance().EnableInput(false);
 		content = transform.Find("Content").gameObject;
-		txtCoins = (TextMesh)GameObject.Find("Coins").gameObject.GetComponent(typeof(TextMesh));
+		txtCoins = (TextMesh)GameObject.Find("Coins").GetComponent(typeof(TextMesh));
 		
 		LoadProducts();
 		Vector3 contentPos = content.transform.localPosition;
@@ -206,7 +206,6 @@ public class Shop : MonoBehaviour
 		sp.transform.localPosition = spPos;
 		sp.DestroyChildren();
 		
-		int slots = PlayerPrefs.GetInt("Slots");
 		string xml = ((TextAsset)Resources.Load("XML/shop", typeof(TextAsset))).text;
 		
 		XMLParser parser = new XMLParser();
@@ -359,9 +358,8 @@ public class Shop : MonoBehaviour
 				// once two are owned) stays at x 0; the rest move 768 units right, out of view.
 				int bID = int.Parse(btnBuy.outArgument.Replace("shopItems_slot", string.Empty));
 				
-				float posX = 0;
 				Vector3 pos = objects.localPosition;
-				pos.x = posX;
+				pos.x = 0;
 				objects.localPosition = pos;
 				
 				if(slots >= 2)

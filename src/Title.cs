@@ -32,9 +32,8 @@ public class Title : MonoBehaviour {
 		GameObject bottom;
 		// Content starts one screen height (1364 units) above its resting place so that
 		// AnimateEnter can slide it down to 0.
-		int i = 1364;
 		Vector3 contentPosition = content.transform.localPosition;
-		contentPosition.y = i;
+		contentPosition.y = 1364;
 		content.transform.localPosition = contentPosition;
 		middle = content.transform.Find("Middle").gameObject;
 		bottom = content.transform.Find("Bottom").gameObject;
@@ -46,7 +45,7 @@ public class Title : MonoBehaviour {
 		bottomPosition.y = bottomPosition.y + (cropped * 2);
 		bottom.transform.position = bottomPosition;
 		// Each logo starts 788 units left of its resting x of 0, and AnimateLogos slides it back.
-		for (i = 0; (i < logos.Length); i++)
+		for (int i = 0; (i < logos.Length); i++)
 		{
 			Vector3 logoPosition = logos[i].transform.localPosition;
 			logoPosition.x = logoPosition.x - 788;
@@ -102,12 +101,12 @@ public class Title : MonoBehaviour {
 		}
 		for (int i = 0; (i <= index); i++)
 		{
-			GameObject getLogo = logos[i];
+			GameObject logo = logos[i];
 			float target = 0;
 			// Speed is 20 times the remaining distance, kept between 100 and 5000 units per
 			// second. For example, 788 left gives 5000 (capped) and 3 left gives 100, so the logo
 			// always reaches 0.
-			float off = Mathf.Abs((getLogo.transform.localPosition.x - target));
+			float off = Mathf.Abs((logo.transform.localPosition.x - target));
 			off *= 20;
 			if  ((off > 5000))
 			{
@@ -117,18 +116,17 @@ public class Title : MonoBehaviour {
 			{
 				off = 100;
 			}
-			float j = (getLogo.transform.localPosition.x + (off * Time.deltaTime));
-			if  ((j > target))
+			float x = (logo.transform.localPosition.x + (off * Time.deltaTime));
+			if  ((x > target))
 			{
-				j = target;
+				x = target;
 			}
-			float f = j;
-			Vector3 logoPosition = getLogo.transform.localPosition;
-			logoPosition.x = f;
-			getLogo.transform.localPosition = logoPosition;
+			Vector3 logoPosition = logo.transform.localPosition;
+			logoPosition.x = x;
+			logo.transform.localPosition = logoPosition;
 			// When the second logo lands, older saves are moved to the current character version
 			// once. This also turns on input, which AnimateEnter left off for such saves.
-			if  (((((i == 1) && ((j == target))) && (PlayerPrefs.GetInt("NewCharacters") < newCharactersVersion))))
+			if  (((((i == 1) && ((x == target))) && (PlayerPrefs.GetInt("NewCharacters") < newCharactersVersion))))
 			{
 				SingleTouch.Instance().EnableInput(true);
 				PlayerPrefs.SetString("Player", "GR-366");
@@ -138,7 +136,6 @@ public class Title : MonoBehaviour {
 	}
 	
 	public virtual void  AnimateEnter(){
-		Title self = this;
 		if  (entered)
 		{
 			return;
@@ -160,15 +157,14 @@ public class Title : MonoBehaviour {
 		}
 		// The speed falls as the content nears 0. At 1364 it moves at 2500/s (capped); at 4 it
 		// moves at 100/s (floor). The snap to target sets entered exactly once.
-		float i = (content.transform.localPosition.y - (off * Time.deltaTime));
-		if  ((i <= target))
+		float y = (content.transform.localPosition.y - (off * Time.deltaTime));
+		if  ((y <= target))
 		{
-			i = target;
+			y = target;
 			entered = true;
 		}
-		float f = i;
 		Vector3 position = content.transform.localPosition;
-		position.y = f;
+		position.y = y;
 		content.transform.localPosition = position;
 		if  ((entered == false))
 		{
@@ -183,7 +179,7 @@ public class Title : MonoBehaviour {
 		{
 			SingleTouch.Instance().EnableInput(true);
 		}
-		StartCoroutine(self.OnEnter());
+		StartCoroutine(OnEnter());
 	}
 	
 	public virtual void  AnimateExit(){
@@ -208,15 +204,14 @@ public class Title : MonoBehaviour {
 		{
 			off = 100;
 		}
-		float i = (content.transform.localPosition.y - (off * Time.deltaTime));
-		if  ((i <= target))
+		float y = (content.transform.localPosition.y - (off * Time.deltaTime));
+		if  ((y <= target))
 		{
-			i = target;
+			y = target;
 			exited = true;
 		}
-		float f = i;
 		Vector3 position = content.transform.localPosition;
-		position.y = f;
+		position.y = y;
 		content.transform.localPosition = position;
 		if  (exited)
 		{
@@ -262,10 +257,10 @@ public class Title : MonoBehaviour {
 			}
 			selected = target;
 			// Disabling every child collider blocks a second tap while the exit animation runs.
-			Component[] collider = gameObject.GetComponentsInChildren(typeof(Collider));
-			for (int i = 0; (i < collider.Length); i++)
+			Component[] colliders = gameObject.GetComponentsInChildren(typeof(Collider));
+			for (int i = 0; (i < colliders.Length); i++)
 			{
-				((Collider)collider[i]).enabled=false;
+				((Collider)colliders[i]).enabled=false;
 			}
 			// The click sound is skipped when a level is already chosen among several.
 			if  ((((Levels.Instance().levels.Length < 2) || (Levels.Instance().selected == null))))

@@ -21,9 +21,8 @@ public class TopScores : MonoBehaviour {
 		Startup.Init();
 		SingleTouch.Instance().EnableInput(false);
 		content = transform.Find("Content").gameObject;
-		int i = 1364;
 		Vector3 position = content.transform.localPosition;
-		position.y = i;
+		position.y = 1364;
 		content.transform.localPosition = position;
 		txtNames = (TextMesh)content.transform.Find("TxtNames").gameObject.GetComponent(typeof(TextMesh));
 		txtScores = (TextMesh)content.transform.Find("TxtScores").gameObject.GetComponent(typeof(TextMesh));
@@ -49,11 +48,10 @@ public class TopScores : MonoBehaviour {
 	}
 	
 	public virtual void  Update(){
-		TopScores self = this;
 		AnimateEnter();
 		AnimateExit();
 		// Scores is polled every frame until the download finishes.
-		self.Scores();
+		Scores();
 	}
 	
 	public virtual void  AnimateEnter(){
@@ -76,15 +74,14 @@ public class TopScores : MonoBehaviour {
 		{
 			off = 100;
 		}
-		float i = (content.transform.localPosition.y - (off * Time.deltaTime));
-		if  ((i <= target))
+		float y = (content.transform.localPosition.y - (off * Time.deltaTime));
+		if  ((y <= target))
 		{
-			i = target;
+			y = target;
 			entered = true;
 		}
-		float f = i;
 		Vector3 position = content.transform.localPosition;
-		position.y = f;
+		position.y = y;
 		content.transform.localPosition = position;
 		if  ((entered == false))
 		{
@@ -113,15 +110,14 @@ public class TopScores : MonoBehaviour {
 		{
 			off = 100;
 		}
-		float i = (content.transform.localPosition.y - (off * Time.deltaTime));
-		if  ((i <= target))
+		float y = (content.transform.localPosition.y - (off * Time.deltaTime));
+		if  ((y <= target))
 		{
-			i = target;
+			y = target;
 			exited = true;
 		}
-		float f = i;
 		Vector3 position = content.transform.localPosition;
-		position.y = f;
+		position.y = y;
 		content.transform.localPosition = position;
 		if  (exited)
 		{
@@ -139,10 +135,10 @@ public class TopScores : MonoBehaviour {
 			return;
 		}
 		selected = target;
-		Component[] collider = gameObject.GetComponentsInChildren(typeof(Collider));
-		for (int i = 0; (i < collider.Length); i++)
+		Component[] colliders = gameObject.GetComponentsInChildren(typeof(Collider));
+		for (int i = 0; (i < colliders.Length); i++)
 		{
-			((Collider)collider[i]).enabled=false;
+			((Collider)colliders[i]).enabled=false;
 		}
 		Sound.Instance().sfxClickButton.Play();
 	}
@@ -256,17 +252,15 @@ public class TopScores : MonoBehaviour {
 		// Monthly.
 		if  ((switchValue == "Game"))
 		{
-			int x = 0;
 			Vector2 offset = btnToggleCategory.renderer.material.mainTextureOffset;
-			offset.x = x;
+			offset.x = 0;
 			btnToggleCategory.renderer.material.mainTextureOffset = offset;
 		}
 		else
 		if  ((switchValue == "Monthly"))
 		{
-			float x = 0.5f;
 			Vector2 offset = btnToggleCategory.renderer.material.mainTextureOffset;
-			offset.x = x;
+			offset.x = 0.5f;
 			btnToggleCategory.renderer.material.mainTextureOffset = offset;
 		}
 	}

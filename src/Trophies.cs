@@ -15,21 +15,19 @@ public class Trophies : MonoBehaviour {
 	}
 	
 	public virtual void  Awake(){
-		Trophies self = this;
 		Startup.Init();
 		SingleTouch.Instance().EnableInput(false);
 		content = transform.Find("Content").gameObject;
-		((TextMesh)GameObject.Find("Yards").gameObject.GetComponent(typeof(TextMesh))).text=Math2.GetIntFormatted(PlayerPrefs.GetInt("Yards"));
-		((TextMesh)GameObject.Find("YardsNewYork").gameObject.GetComponent(typeof(TextMesh))).text=Math2.GetIntFormatted(PlayerPrefs.GetInt("YardsNewYork"));
-		((TextMesh)GameObject.Find("Coins").gameObject.GetComponent(typeof(TextMesh))).text=Math2.GetIntFormatted(PlayerPrefs.GetInt("CoinsSpent"));
-		((TextMesh)GameObject.Find("LabelYards").gameObject.GetComponent(typeof(TextMesh))).text=((TextMesh)GameObject.Find("LabelYards").gameObject.GetComponent(typeof(TextMesh))).text + "\n Redstone Field";
-		((TextMesh)GameObject.Find("LabelYardsNewYork").gameObject.GetComponent(typeof(TextMesh))).text=((TextMesh)GameObject.Find("LabelYardsNewYork").gameObject.GetComponent(typeof(TextMesh))).text + "\n NYC";
+		((TextMesh)GameObject.Find("Yards").GetComponent(typeof(TextMesh))).text=Math2.GetIntFormatted(PlayerPrefs.GetInt("Yards"));
+		((TextMesh)GameObject.Find("YardsNewYork").GetComponent(typeof(TextMesh))).text=Math2.GetIntFormatted(PlayerPrefs.GetInt("YardsNewYork"));
+		((TextMesh)GameObject.Find("Coins").GetComponent(typeof(TextMesh))).text=Math2.GetIntFormatted(PlayerPrefs.GetInt("CoinsSpent"));
+		((TextMesh)GameObject.Find("LabelYards").GetComponent(typeof(TextMesh))).text=((TextMesh)GameObject.Find("LabelYards").GetComponent(typeof(TextMesh))).text + "\n Redstone Field";
+		((TextMesh)GameObject.Find("LabelYardsNewYork").GetComponent(typeof(TextMesh))).text=((TextMesh)GameObject.Find("LabelYardsNewYork").GetComponent(typeof(TextMesh))).text + "\n NYC";
 		// The list is built before content is moved off screen, so trophy world positions are
 		// computed at the resting layout.
-		self.LoadTrophies();
-		int i = 1364;
+		LoadTrophies();
 		Vector3 position = content.transform.localPosition;
-		position.y = i;
+		position.y = 1364;
 		content.transform.localPosition = position;
 	}
 	
@@ -78,15 +76,14 @@ public class Trophies : MonoBehaviour {
 		{
 			off = 100;
 		}
-		float i = (content.transform.localPosition.y - (off * Time.deltaTime));
-		if  ((i <= target))
+		float y = (content.transform.localPosition.y - (off * Time.deltaTime));
+		if  ((y <= target))
 		{
-			i = target;
+			y = target;
 			entered = true;
 		}
-		float f = i;
 		Vector3 position = content.transform.localPosition;
-		position.y = f;
+		position.y = y;
 		content.transform.localPosition = position;
 		if  ((entered == false))
 		{
@@ -115,15 +112,14 @@ public class Trophies : MonoBehaviour {
 		{
 			off = 100;
 		}
-		float i = (content.transform.localPosition.y - (off * Time.deltaTime));
-		if  ((i <= target))
+		float y = (content.transform.localPosition.y - (off * Time.deltaTime));
+		if  ((y <= target))
 		{
-			i = target;
+			y = target;
 			exited = true;
 		}
-		float f = i;
 		Vector3 position = content.transform.localPosition;
-		position.y = f;
+		position.y = y;
 		content.transform.localPosition = position;
 		if  (exited)
 		{
@@ -141,10 +137,10 @@ public class Trophies : MonoBehaviour {
 			return;
 		}
 		selected = target;
-		Component[] collider = gameObject.GetComponentsInChildren(typeof(Collider));
-		for (int i = 0; (i < collider.Length); i++)
+		Component[] colliders = gameObject.GetComponentsInChildren(typeof(Collider));
+		for (int i = 0; (i < colliders.Length); i++)
 		{
-			((Collider)collider[i]).enabled=false;
+			((Collider)colliders[i]).enabled=false;
 		}
 		((UIScrollPane)GameObject.Find("ScrollPane").GetComponent(typeof(UIScrollPane))).enabled=false;
 		Sound.Instance().sfxClickButton.Play();
@@ -167,10 +163,9 @@ public class Trophies : MonoBehaviour {
 		// Each trophy sits 58 units below the previous Rule2 marker, and the pane starts at local
 		// y 200.
 		float space = 58;
-		int i = 200;
 		UIScrollPane scroll = (UIScrollPane)GameObject.Find("ScrollPane").GetComponent(typeof(UIScrollPane));
 		Vector3 scrollPosition = scroll.transform.localPosition;
-		scrollPosition.y = i;
+		scrollPosition.y = 200;
 		scroll.transform.localPosition = scrollPosition;
 		scroll.DestroyChildren();
 		string doc = ((TextAsset)Resources.Load("XML/achievements", typeof(TextAsset))).text;
@@ -180,7 +175,7 @@ public class Trophies : MonoBehaviour {
 		// Each <achievement> needs the attributes type, label1, label2, description, reward, image
 		// and goal. Reward must be an integer, or int.Parse throws.
 		XMLNodeList achievements = xml.GetNodeList("doc>0>achievements>0>achievement");
-		for (i = 0; (i < achievements.length); i++)
+		for (int i = 0; (i < achievements.length); i++)
 		{
 			XMLNode achievement = (XMLNode)achievements[i];
 			string type = achievement.GetValue("@type");
@@ -216,16 +211,15 @@ public class Trophies : MonoBehaviour {
 			// the unlocked half of its texture.
 			if  ((PlayerPrefs.GetInt((("Achievement" + type) + achievement.GetValue("@goal"))) != 0))
 			{
-				float x = 0.5f;
 				Vector2 offset = badge.renderer.material.mainTextureOffset;
-				offset.x = x;
+				offset.x = 0.5f;
 				badge.renderer.material.mainTextureOffset = offset;
 			}
 			// The top divider of the first row is hidden, and every Rule2 is hidden because it
 			// serves only as a position marker.
 			if  ((i == 0))
 			{
-				((GameObject)trophy.transform.Find("Rule1").gameObject).renderer.enabled=false;
+				trophy.transform.Find("Rule1").gameObject.renderer.enabled=false;
 			}
 			last = trophy.transform.Find("Rule2").gameObject;
 			last.renderer.enabled=false;
