@@ -26,26 +26,26 @@ public class Achievements : MonoBehaviour
 		string fileText = ((TextAsset)Resources.Load("XML/achievements", typeof(TextAsset))).text;
 		XMLParser xmlParser = new XMLParser(); 
 		XMLNode xml = xmlParser.Parse(fileText);
-		Array list_ = new Array();
+		Array entries = new Array();
 		
 		// Each achievement node's attributes are read as strings; goal parses as float and reward
 		// as int.
 		for(int i = 0; i < xml.GetNodeList("doc>0>achievements>0>achievement").length; i++) {
-			XMLNode achievement_ = xml.GetNodeList("doc>0>achievements>0>achievement")[i] as XMLNode;
+			XMLNode achievementNode = xml.GetNodeList("doc>0>achievements>0>achievement")[i] as XMLNode;
 			Achievement achievement = new Achievement();
 			
-			achievement.type = achievement_.GetValue("@type");
-			achievement.goal = UnityScript.Lang.UnityBuiltins.parseFloat(achievement_.GetValue("@goal"));
-			achievement.reward = UnityScript.Lang.UnityBuiltins.parseInt(achievement_.GetValue("@reward"));
-			achievement.label1 = achievement_.GetValue("@label1");
-			achievement.label2 = achievement_.GetValue("@label2");
-			achievement.description = achievement_.GetValue("@description");
-			achievement.image = achievement_.GetValue("@image");
+			achievement.type = achievementNode.GetValue("@type");
+			achievement.goal = UnityScript.Lang.UnityBuiltins.parseFloat(achievementNode.GetValue("@goal"));
+			achievement.reward = UnityScript.Lang.UnityBuiltins.parseInt(achievementNode.GetValue("@reward"));
+			achievement.label1 = achievementNode.GetValue("@label1");
+			achievement.label2 = achievementNode.GetValue("@label2");
+			achievement.description = achievementNode.GetValue("@description");
+			achievement.image = achievementNode.GetValue("@image");
 			
-			list_.Push(achievement);
+			entries.Push(achievement);
 		}
 		
-		list = (Achievement[])list_.ToBuiltin(typeof(Achievement));
+		list = (Achievement[])entries.ToBuiltin(typeof(Achievement));
 	}
 
 

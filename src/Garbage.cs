@@ -8,7 +8,7 @@ public class Garbage : MonoBehaviour {
 	private static Garbage instance;
 	
 	public Garbage() {
-		garbage = (global::UnityScript.Lang.Array)new object[] {};
+		garbage = new global::UnityScript.Lang.Array();
 	}
 	
 	public virtual void  OnLevelLoaded(int level){
@@ -39,7 +39,7 @@ public class Garbage : MonoBehaviour {
 				Object.Destroy(objs[i]);
 			}
 		}
-		garbage = (global::UnityScript.Lang.Array)new object[] {};
+		garbage = new global::UnityScript.Lang.Array();
 	}
 	
 	public static Garbage Instance(){

@@ -13,58 +13,58 @@ public class Levels : MonoBehaviour {
 	}
 	
 	public virtual void  Awake(){
-		global::UnityScript.Lang.Array array = (global::UnityScript.Lang.Array)new object[] {};
+		global::UnityScript.Lang.Array levelList = new global::UnityScript.Lang.Array();
 		Level level = null;
 		level = new Level("Field");
-		level.enemyStationaryAlternates = (string[])new string[] {
+		level.enemyStationaryAlternates = new string[] {
 				"Referee", 
 				"Bench"
 			}
 ;
-		level.enemyRunningAlternates = (string[])new string[] {
+		level.enemyRunningAlternates = new string[] {
 				"ChickenSuit"
 			}
 ;
-		level.enemyDivingAlternates = (string[])new string[] {
+		level.enemyDivingAlternates = new string[] {
 				"Cooler"
 			}
 ;
-		// Holds are turned off for Field and NewYork. Snow keeps the Level default.
+		// Holes are turned off for Field and NewYork. Snow keeps the Level default.
 		level.holes = false;
-		array.Push(level);
+		levelList.Push(level);
 		level = new Level("Snow");
 		level.color = new Color((46f / 255f), (45f / 255f), (150f / 255f), 1);
 		level.weather = "Snow";
-		level.enemyStationaryAlternates = (string[])new string[] {
+		level.enemyStationaryAlternates = new string[] {
 				"Referee", 
 				"Bench"
 			}
 ;
-		level.enemyRunningAlternates = (string[])new string[] {
+		level.enemyRunningAlternates = new string[] {
 				"ChickenSuit"
 			}
 ;
-		level.enemyDivingAlternates = (string[])new string[] {
+		level.enemyDivingAlternates = new string[] {
 				"Cooler"
 			}
 ;
-		array.Push(level);
+		levelList.Push(level);
 		level = new Level("NewYork");
-		level.enemyStationaryAlternates = (string[])new string[] {
+		level.enemyStationaryAlternates = new string[] {
 				"Policeman", 
 				"Roadblock"
 			}
 ;
-		level.enemyRunningAlternates = (string[])new string[] {
+		level.enemyRunningAlternates = new string[] {
 				"ChickenSuit"
 			}
 ;
-		level.enemyDivingAlternates = (string[])new string[] {
+		level.enemyDivingAlternates = new string[] {
 				"Roadblock"
 			}
 ;
 		level.holes = false;
-		level.props = (string[])new string[] {
+		level.props = new string[] {
 				"g_tile1", 
 				"g_tile2", 
 				"g_tile3", 
@@ -74,12 +74,12 @@ public class Levels : MonoBehaviour {
 ;
 		level.drawDistanceOffset = 15;
 		level.jumbotronMode = "2d";
-		array.Push(level);
+		levelList.Push(level);
 		level = new Level("FlappyBird");
 		// A mini-game entry; this makes levels.Length 4, so Title always uses the level picker.
 		level.type = "MiniGame";
-		array.Push(level);
-		levels = (Level[])array.ToBuiltin(typeof(Level));
+		levelList.Push(level);
+		levels = (Level[])levelList.ToBuiltin(typeof(Level));
 		Select("Field");
 	}
 	

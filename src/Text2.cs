@@ -45,7 +45,7 @@ public static class Text2
 		
 		for(int i = 0; i < splitted.Length; i++)
 		{
-			string word = splitted[i].ToString();
+			string word = splitted[i];
 
 			string lastLine = lines[lines.Count-1];
 			
@@ -71,7 +71,7 @@ public static class Text2
 		{
 			if(i != 0) output += "\n";
 			
-			output += lines[i].ToString();
+			output += lines[i];
 		}
 		
 		if(bold.Length != 0)

@@ -46,12 +46,12 @@ public class UIScrollPane : MonoBehaviour
     }
     
     private Vector2 size;
-    public virtual void InitSmooth(Camera cmr, Axis axs, Vector2 windowSize, Vector2 contentSize)
+    public virtual void InitSmooth(Camera cmr, Axis scrollAxis, Vector2 windowSize, Vector2 contentSize)
     {
         type = Type.Smooth;
         cam = cmr;
         
-        axis = axs;
+        axis = scrollAxis;
         
         // Flick speed is capped per frame at 15% of the window size; e.g. a 10 by 6 window caps at
         // 1.5 by 0.9 units per frame.
@@ -76,19 +76,19 @@ public class UIScrollPane : MonoBehaviour
         OnInit();
     }
     
-    public virtual void InitIncremental(Camera cmr, Axis axs, int spcsVw, GameObject[] chldrn)
+    public virtual void InitIncremental(Camera cmr, Axis scrollAxis, int visibleSpaces, GameObject[] childObjects)
     {
         // With no children there is nothing to snap to; the pane stays uninitialised and cam stays
         // null, so Update does nothing.
-        if(chldrn == null || chldrn.Length == 0) return;
+        if(childObjects == null || childObjects.Length == 0) return;
         
         type = Type.Incremental;
         cam = cmr;
         
-        axis = axs;
+        axis = scrollAxis;
         
-        spacesInView = spcsVw;
-        children = chldrn;
+        spacesInView = visibleSpaces;
+        children = childObjects;
         
         // loop is never set true in this class, so this branch only runs if a subclass changes it.
         if(loop)
@@ -534,7 +534,7 @@ public class UIScrollPane : MonoBehaviour
             }
         }
         
-        this.transform.position = this.transform.position + new Vector3(speed.x, speed.y, 0); ;
+        this.transform.position = this.transform.position + new Vector3(speed.x, speed.y, 0);
     }
     
     //if pane uses incremental scrolling, window sits on a spot until it is interacted with;
@@ -740,27 +740,24 @@ public class UIScrollPane : MonoBehaviour
     
     public virtual void DestroyChildren()
     {
-        Transform child;
-        ArrayList children = new ArrayList();
+        ArrayList toDestroy = new ArrayList();
         
         // Gathered first and destroyed after, so the transform is not changed while it is being
         // enumerated.
         foreach (Transform childTransform in transform)
         {
-            child = childTransform;
- 
-            children.Add(child.gameObject);
+            toDestroy.Add(childTransform.gameObject);
         }
         
         
-        for(int i=0; i < children.Count; i++)
+        for(int i=0; i < toDestroy.Count; i++)
         {
-            Destroy( children[i] as GameObject);
+            Destroy( toDestroy[i] as GameObject);
         }
         
-        if(children.Count > 0)
+        if(toDestroy.Count > 0)
         {
-            children = new ArrayList();
+            toDestroy = new ArrayList();
             Resources.UnloadUnusedAssets();
             System.GC.Collect();
         }

@@ -14,27 +14,21 @@ public class XMLNode :  Boo.Lang.Hash
     {
         var obj = GetObject(path);
         
-        XMLNodeList xnl = obj as XMLNodeList;
-            
-        return xnl;
+        return obj as XMLNodeList;
     }
     
     public virtual XMLNode GetNode(string path)
     {
         var obj = GetObject(path);
         
-        XMLNode xn = obj as XMLNode;
-            
-        return xn;
+        return obj as XMLNode;
     }
     
     public virtual string GetValue(string path)
     {
         var obj = GetObject(path);
         
-        string str = obj as string;
-            
-        return str;
+        return obj as string;
     }
     
     /// <summary>
