@@ -146,7 +146,7 @@ public class Player:MonoBehaviour
             var rend = renderers[ii];
             if (null != rend.material && multipleSkinColors)
             {
-                rend.material.mainTexture = (Texture)Skins.Instance().player;
+                rend.material.mainTexture = Skins.Instance().player;
             }
         }
         jumbotron = (GameObject.Find("Jumbotron").GetComponent(typeof(Jumbotron)) as Jumbotron);
@@ -173,9 +173,8 @@ public class Player:MonoBehaviour
     public virtual void LateUpdate ()
     {
         // The shadow is kept just above the field, no matter the player's height.
-        var modelY = 0.010000f;
         var shadowPosition = shadow.transform.position;
-        var shadowPositionY = shadowPosition.y = modelY;
+        shadowPosition.y = 0.010000f;
         shadow.transform.position = shadowPosition;
         // The tornado follows the player, 0.25 ahead, at ground level.
         sharpnado.transform.position = new Vector3(transform.position.x, 0, (transform.position.z + 0.250000f));
@@ -305,11 +304,9 @@ public class Player:MonoBehaviour
             PlayJumpSfx();
             // Jumping takes a snapshot of the live enemies and holes that are ahead and within 0.5
             // in x. On landing, those now behind the player count as jumped.
-            var ii = 0;
             var enemyCandidates = new List<Enemy>();
             var enemies = ObjectPools.Instance().GetEnemies();
-            ii = 0;
-            for (; ii < enemies.Length; ii++)
+            for (var ii = 0; ii < enemies.Length; ii++)
             {
                 var enemy = enemies[ii];
                 if (!enemy.enabled)
@@ -333,8 +330,7 @@ public class Player:MonoBehaviour
             jumpedEnemyCandidates = enemyCandidates.ToArray();
             var holeCandidates = new List<Hole>();
             var holes = ObjectPools.Instance().GetHoles();
-            ii = 0;
-            for (; ii < holes.Length; ii++)
+            for (var ii = 0; ii < holes.Length; ii++)
             {
                 var hole = holes[ii];
                 if (!hole.enabled)
@@ -366,22 +362,22 @@ public class Player:MonoBehaviour
         var speedMultiplier = GetSpeedMultiplier();
         if (shifting)
         {
-            float xp = targetLane * gameplay.GetLaneSpacing();
-            var moved = Mathf.MoveTowards(transform.localPosition.x, xp, Time.deltaTime * 4.500000f * speedMultiplier);
+            float targetX = targetLane * gameplay.GetLaneSpacing();
+            var moved = Mathf.MoveTowards(transform.localPosition.x, targetX, Time.deltaTime * 4.500000f * speedMultiplier);
             var localPosition = transform.localPosition;
-            var localPositionX = localPosition.x = moved;
+            localPosition.x = moved;
             transform.localPosition = localPosition;
             // The exact comparison works because MoveTowards returns the target exactly once it is
             // reached.
-            if (transform.localPosition.x == xp)
+            if (transform.localPosition.x == targetX)
             {
                 shifting = false;
             }
         }
         var y = transform.localPosition.y + ((velocity.y * Time.deltaTime));
-        var vector2 = transform.localPosition;
-        var vector2Y = vector2.y = y;
-        transform.localPosition = vector2;
+        var playerLocalPosition = transform.localPosition;
+        playerLocalPosition.y = y;
+        transform.localPosition = playerLocalPosition;
         float gravity = 1;
         // Higher jumps fall back faster. A multiplier of 1.5 (wings) gives gravity 1.25, while the
         // tornado's 0.25 keeps gravity at 1.
@@ -407,10 +403,9 @@ public class Player:MonoBehaviour
             // the player sink below the field.
             if (!(transform.localPosition.y > 0))
             {
-                var vector3 = 0;
-                var vector3Position = transform.localPosition;
-                var vector3PositionY = vector3Position.y = vector3;
-                transform.localPosition = vector3Position;
+                var groundedLocalPosition = transform.localPosition;
+                groundedLocalPosition.y = 0;
+                transform.localPosition = groundedLocalPosition;
             }
         }
         if (jumping)
@@ -428,13 +423,13 @@ public class Player:MonoBehaviour
                         {
                             var sharpnadoY = transform.position.y;
                             var sharpnadoPosition = sharpnado.GetPlacement().transform.parent.position;
-                            var sharpnadoPositionY = sharpnadoPosition.y = sharpnadoY;
+                            sharpnadoPosition.y = sharpnadoY;
                             sharpnado.GetPlacement().transform.parent.position = sharpnadoPosition;
                             sharpnado.GetPlacement().animation.Play();
                         }
                         var playerY = sharpnado.GetPlacement().transform.position.y;
                         var playerPosition = transform.position;
-                        var playerPositionY = playerPosition.y = playerY;
+                        playerPosition.y = playerY;
                         transform.position = playerPosition;
                         velocity.y = 0;
                     }
@@ -444,9 +439,8 @@ public class Player:MonoBehaviour
                     // When the tornado is no longer rising, the ride ends and the spin added
                     // during "Special" is cleared.
                     sharpnadoJumping = false;
-                    var spriteY = 0;
                     var spriteLocalEulerAngles = sprite.transform.localEulerAngles;
-                    var spriteLocalEulerAnglesY = spriteLocalEulerAngles.y = spriteY;
+                    spriteLocalEulerAngles.y = 0;
                     sprite.transform.localEulerAngles = spriteLocalEulerAngles;
                 }
             }
@@ -475,9 +469,7 @@ public class Player:MonoBehaviour
                 {
                     jumping = false;
                     jumpMultiplier = 1;
-                    var ii = 0;
-                    ii = 0;
-                    for (; ii < jumpedEnemyCandidates.Length; ii++)
+                    for (var ii = 0; ii < jumpedEnemyCandidates.Length; ii++)
                     {
                         var enemy = jumpedEnemyCandidates[ii];
                         // Only candidates passed during the jump, and enemies still alive, add to
@@ -500,8 +492,7 @@ public class Player:MonoBehaviour
                         Achievements.Instance().CheckEnemiesJumpedTotal((enemiesJumpedTotal + enemiesJumped));
                     }
                     jumpedEnemyCandidates = (new Enemy[0]);
-                    ii = 0;
-                    for (; ii < jumpedHoleCandidates.Length; ii++)
+                    for (var ii = 0; ii < jumpedHoleCandidates.Length; ii++)
                     {
                         var hole = jumpedHoleCandidates[ii];
                         if (!(hole.transform.position.z < transform.position.z))
@@ -539,7 +530,7 @@ public class Player:MonoBehaviour
         velocity.z = Mathf.MoveTowards(velocity.z, boostZ, Time.deltaTime * 15.000000f);
         var newZ = (transform.position.z + (velocity.z * Time.deltaTime));
         var position = transform.position;
-        var positionZ = position.z = newZ;
+        position.z = newZ;
         transform.position = position;
         // While falling into a hole, the player's circle is held back from passing the hole's far
         // edge. For example, with max.z 20, z 20.6 and radius 0.3, overlap is -0.3 and z is pulled
@@ -554,7 +545,7 @@ public class Player:MonoBehaviour
             {
                 var playerZ = (transform.position.z + overlapAmount);
                 var playerPosition = transform.position;
-                var playerPositionZ = playerPosition.z = playerZ;
+                playerPosition.z = playerZ;
                 transform.position = playerPosition;
             }
         }
@@ -607,14 +598,12 @@ public class Player:MonoBehaviour
         {
             shadowEffect = 0;
         }
-        var xp = 0.125000f * shadowEffect;
-        var shadowLossyScale = shadow.transform.localScale;
-        var shadowLossyScaleX = shadowLossyScale.x = xp;
-        shadow.transform.localScale = shadowLossyScale;
-        var zp = 0.125000f * shadowEffect;
-        shadowLossyScale = shadow.transform.localScale;
-        var shadowLossyScaleZ = shadowLossyScale.z = zp;
-        shadow.transform.localScale = shadowLossyScale;
+        var shadowLocalScale = shadow.transform.localScale;
+        shadowLocalScale.x = 0.125000f * shadowEffect;
+        shadow.transform.localScale = shadowLocalScale;
+        shadowLocalScale = shadow.transform.localScale;
+        shadowLocalScale.z = 0.125000f * shadowEffect;
+        shadow.transform.localScale = shadowLocalScale;
         float animationSpeed = 1;
         if (currentAnimation != "ShiftRight" && currentAnimation != "ShiftLeft")
         {
@@ -744,9 +733,8 @@ public class Player:MonoBehaviour
         PlayAnimation(death);
         shadow.renderer.enabled = false;
         {
-            var spriteY = 0;
             var spriteLocalEulerAngles = sprite.transform.localEulerAngles;
-            var spriteLocalEulerAnglesY = spriteLocalEulerAngles.y = spriteY;
+            spriteLocalEulerAngles.y = 0;
             sprite.transform.localEulerAngles = spriteLocalEulerAngles;
         }
         // A nonzero direction turns the body 90 degrees per unit, to face the hit.
@@ -754,7 +742,7 @@ public class Player:MonoBehaviour
         {
             var playerY = transform.eulerAngles.y + ((90.000000f * direction));
             var playerEulerAngles = transform.eulerAngles;
-            var playerEulerAnglesY = playerEulerAngles.y = playerY;
+            playerEulerAngles.y = playerY;
             transform.eulerAngles = playerEulerAngles;
         }
         // Only a death on the field stops motion and snaps to the ground; a hole death keeps
@@ -762,9 +750,8 @@ public class Player:MonoBehaviour
         if (null == targetHole)
         {
             velocity = new Vector3(0, 0, 0);
-            var playerY = 0;
             var playerPosition = transform.position;
-            var playerPositionY = playerPosition.y = playerY;
+            playerPosition.y = 0;
             transform.position = playerPosition;
         }
         jumping = false;
@@ -831,8 +818,7 @@ public class Player:MonoBehaviour
     public virtual void PlayAnimation (string label)
     {
         currentAnimation = label;
-        var ii = 0;
-        for (; ii < animations.Length; ii++)
+        for (var ii = 0; ii < animations.Length; ii++)
         {
             var anim = animations[ii];
             // Every clip restarts from the beginning, even if the same label is already playing.
@@ -848,24 +834,21 @@ public class Player:MonoBehaviour
         {
             speed *= 0.950000f;
         }
-        var ii = 0;
-        for (; ii < animations.Length; ii++)
+        for (var ii = 0; ii < animations.Length; ii++)
         {
             var anim = animations[ii];
-            var animationSpeed = speed;
-            anim[label].speed = animationSpeed;
+            anim[label].speed = speed;
         }
     }
 
-    public virtual void RenderersEnabled (bool @bool)
+    public virtual void RenderersEnabled (bool value)
     {
-        var ii = 0;
-        for (; ii < renderers.Length; ii++)
+        for (var ii = 0; ii < renderers.Length; ii++)
         {
             var renderer = renderers[ii];
-            renderer.enabled = @bool;
+            renderer.enabled = value;
         }
-        renderersEnabled = @bool;
+        renderersEnabled = value;
     }
 
     public virtual void SetBulletTime (float value)
@@ -905,13 +888,11 @@ public class Player:MonoBehaviour
             {
                 dead = false;
                 shadow.renderer.enabled = true;
-                var y = 0;
                 var position = transform.position;
-                var positionY = position.y = y;
+                position.y = 0;
                 transform.position = position;
-                var y2 = 0;
                 var eulerAngles = transform.eulerAngles;
-                var eulerAnglesY = eulerAngles.y = y2;
+                eulerAngles.y = 0;
                 transform.eulerAngles = eulerAngles;
                 PlayAnimation("Run");
                 if (null != football)
@@ -1036,37 +1017,37 @@ public class Player:MonoBehaviour
     {
         // Returns the fraction left, for example 3 of 5 seconds gives 0.6, or 40 of 100 yards left
         // gives 0.4. Zero means no timer.
-        float powerupStartValue = 0;
+        float fractionLeft = 0;
         if (0 != invincible)
         {
-            powerupStartValue = (invincible / timerStartValue);
+            fractionLeft = invincible / timerStartValue;
         }
         else
         {
             if (0 != boost)
             {
-                powerupStartValue = (boost - scroller.GetYards());
-                if (0 != powerupStartValue)
+                fractionLeft = boost - scroller.GetYards();
+                if (0 != fractionLeft)
                 {
-                    powerupStartValue /= timerStartValue;
+                    fractionLeft /= timerStartValue;
                 }
             }
             else
             {
                 if (0 != wings)
                 {
-                    powerupStartValue = (wings / timerStartValue);
+                    fractionLeft = wings / timerStartValue;
                 }
                 else
                 {
                     if (0 != bulletTime)
                     {
-                        powerupStartValue = (bulletTime / timerStartValue);
+                        fractionLeft = bulletTime / timerStartValue;
                     }
                 }
             }
         }
-        headsUpDisplay.RenderTimer(powerupStartValue);
+        headsUpDisplay.RenderTimer(fractionLeft);
     }
 
     public virtual void RenderCameraSpecials ()
