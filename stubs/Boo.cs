@@ -7,14 +7,3 @@ namespace Boo.Lang
 	{
 	}
 }
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-		public static string op_Addition(string left, object right)
-		{
-			return left + right;
-		}
-	}
-}

@@ -56,24 +56,4 @@ namespace UnityScript.Lang
 			return float.Parse(value, CultureInfo.InvariantCulture);
 		}
 	}
-
-	public static class Extensions
-	{
-		public static int get_length(System.Array array)
-		{
-			return array.Length;
-		}
-	}
-
-	public static class UnityRuntimeServices
-	{
-		public static IEnumerator GetEnumerator(object value)
-		{
-			return ((IEnumerable)value).GetEnumerator();
-		}
-
-		public static void Update(IEnumerator enumerator, object current)
-		{
-		}
-	}
 }
