@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// Job 1: the launch, the rating prompt and Back on the first screens.
+// The launch, the rating prompt and Back on the first screens.
 public class LaunchTests : GameTest
 {
 	static void ThirdLaunchADayLater()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 2-5 and 10-12: Title, the main menu, instructions, options, scene loading, popups and Back.
+// Title, the main menu, instructions, options, scene loading, popups and Back.
 public class MenuTests : GameTest
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs 6, 9, 15 and 18 and Title's news feed: the parts that talk to the game's server.
+// The top scores, the pre-game ad, the contest, the ads and Title's news feed: the parts that talk to the game's server.
 public class OnlineTests : GameTest
 {
 	// null keeps the server as it is; "offline" takes the network away; "missing" serves from an

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 13 and 16: a run, from the character's start to the saved game over, and the garbage bin.
+// A run, from the character's start to the saved game over, and the garbage bin.
 public class RunTests : GameTest
 {
 	static Player Runner { get { return Scene.GetComponent<Gameplay>().player; } }

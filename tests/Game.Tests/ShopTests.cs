@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 7, 8, 14 and 17: the shop, the trophies, the achievements and the scroll panes.
+// The shop, the trophies, the achievements and the scroll panes.
 public class ShopTests : GameTest
 {
 	// A shop row, found by its buy button's argument.
